@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 
 
-using ElectronicTag;
 
 
 namespace CustomSeries
@@ -14,6 +13,14 @@ namespace CustomSeries
         mimei_id,
         mccid_id,
         bb_id
+    }
+
+    /// <summary>
+    /// WMI classes that VifyUserName.GetHarewareInfo selects from.
+    /// </summary>
+    public enum HardwareEnum
+    {
+        Win32_PnPEntity
     }
 
     public enum CommandType
