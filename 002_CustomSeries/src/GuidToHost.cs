@@ -10,7 +10,8 @@ namespace CustomSeries
 {
     public   class VifyUserName
     {
-        private const string serverip = "203.0.113.10:8005";
+        private const string defaultServerip = "203.0.113.10:8005";
+        private static string serverip { get { return System.Configuration.ConfigurationManager.AppSettings["serverip"] ?? defaultServerip; } }
 
 
         public static ServerCfgValues GetServeraddress(int  index)
