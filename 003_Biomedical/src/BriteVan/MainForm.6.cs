@@ -13,7 +13,6 @@ namespace BriteVan
 	public partial class mainForm : Form
 	{
 		#region  IP设置修改年月日委托定义
-		private delegate void CBSetComboxCom(ComboBox combo, string name, string nameinfo, int type);//com设置委托
 		private delegate void CallBackButton(Button btn, string text);//按钮委托
 		private delegate void CallBackCombox(ComboBox combo, string index);
 		private delegate void CallBackGroupBox(GroupBox gb, object obj);

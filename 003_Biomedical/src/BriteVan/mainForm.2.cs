@@ -203,7 +203,7 @@ namespace BriteVan
                     #region  指令分析和判断
                     switch (CommandFormat.Instance.eType)
                     {
-                        case CommandType.Get:
+                        case CommandType.eSelect:
                             if (CommandFormat.Instance.CurCmdFmt == null) break;
                             // Get replies are matched case-insensitively, because both strings are
                             // lowered before the substring test.
@@ -215,7 +215,7 @@ namespace BriteVan
                                 this.AddRichTextBoxMess(this.rtbDataAccept, "查询--> 返回结果--〉成功");
                             }
                             break;
-                        case CommandType.Set:
+                        case CommandType.eSend:
                             // A Set reply counts as success when it contains CurResult. The check
                             // is case sensitive, unlike the Get branch. A line is only tested for
                             // CurError when it does not contain CurResult.
@@ -355,7 +355,7 @@ namespace BriteVan
                     #region  指令分析和判断
                     switch (CommandFormat.Instance.eType)
                     {
-                        case CommandType.Get:
+                        case CommandType.eSelect:
                             if (CommandFormat.Instance.CurCmdFmt == null) break;
                             if (d.ToLower().Contains(CommandFormat.Instance.CurCmdFmt.ReturnResult.ToLower()))
                             {
@@ -365,7 +365,7 @@ namespace BriteVan
 
                             }
                             break;
-                        case CommandType.Set:
+                        case CommandType.eSend:
                             if (d.Contains(CommandFormat.Instance.CurResult))
                             {
                                 this.AddRichTextBoxMess(this.rtbDataAccept_lan, "命令返回结果：" + CommandFormat.Instance.CurResult);

@@ -579,7 +579,7 @@ namespace BriteVan
                     getCurrentCommandWIFI.Receiver(data);
                     switch (CustomSeries.CommandFormat.Instance.eType)
                     {
-                        case CustomSeries.CommandType.eSearch:
+                        case CustomSeries.CommandType.eSelect:
                             // A search reply with no current command is ignored, and the remaining
                             // lines are still checked.
                             if (CustomSeries.CommandFormat.Instance.CurCmdFmt == null)
@@ -595,7 +595,7 @@ namespace BriteVan
                                 AddRichTextBoxMess(this.rtbDataAccept_setwifi, "查询--> 返回结果--〉成功");
                             }
                             break;
-                        case CustomSeries.CommandType.eSet:
+                        case CustomSeries.CommandType.eSend:
                             if (data.Contains(CustomSeries.CommandFormat.Instance.CurResult))
                             {
                                 AddRichTextBoxMess(this.rtbDataAccept_setwifi, "命令返回结果：" + CustomSeries.CommandFormat.Instance.CurResult);

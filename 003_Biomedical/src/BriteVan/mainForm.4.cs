@@ -637,7 +637,7 @@ namespace BriteVan
                         // Name is folder + log prefix + time to the millisecond + running index,
                         // e.g. "log20240101120000123_3.txt"; the index keeps names distinct even
                         // within one millisecond.
-                        FILE_NAME = savelogfold + "\\" + LogStr + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "_" + log_index + ".txt";
+                        FILE_NAME = Path.Combine(savelogfold, LogStr + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "_" + log_index + ".txt");
                         log_index++;
                         // Resetting the received counter here is what lets the size check trigger
                         // again for the next file.

@@ -1,4 +1,3 @@
-using ParaBurnTool;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -20,21 +19,107 @@ namespace BriteVan
         //各种参数标识
         bool flagComConnected = false;
 
-        CommandString commstring = new CommandString();
-
         private bool isOwnUse = true;
         private int Type = 0;
         private bool IsUseIcon = true;
 
         //匹配COMx
         readonly Regex comid = new Regex(@"COM([0-9]{1,3})");
-        CommUtil language = new CommUtil();
+        CommUtilLang language = new CommUtilLang();
         string GSMHeartPackContext = "";
         string GSMLoginPackContext = "";
         string isLanguageEN = "false";
         int comboBox_SocketWorkModel_wifi_SelectedIndex = 0;
         List<string> listhistoy = new List<string>();
         string savelogfold = "";
+        //调试工具窗体
+        SerialDebug.frmMain frmFileSend;
+        //设备插拔消息
+        const int WM_DEVICE_CHANGE = 0x0219;
+        //Hex数据允许的字符
+        string patter = "0123456789ABCDEFabcdef";
+
+        //各页的串口设置和烧录参数
+        string comboBoxComText = "";
+        string comboBoxDataBitsText = "";
+        string comboBoxStopBitsText = "";
+        string comboBoxParityText = "";
+        string comboBoxBaudRateTextCmd = "";
+        string comboBoxCom_SelectedIndex = "0";
+        string comboBoxBaudRate_SelectedIndex = "0";
+        string comboBoxParity_SelectedIndex = "0";
+        string comboBoxStopBits_SelectedIndex = "0";
+        string comboBoxDataBits_Selected = "0";
+        int comboBoxHeartUse_SelectedIndex = 0;
+        int comboWorkModel_SelectedIndex = 0;
+        int comboBaudRase_SelectedIndex = 0;
+        int comboBoxGSMLoginUse_SelectedIndex = 0;
+        int comboBox_ckset_SelectedIndex = 0;
+        int comboBoxHeartUse_lan_SelectedIndex = 0;
+        int comboWorkModel_lan_SelectedIndex = 0;
+        int comboBaudRase_lan_SelectedIndex = 0;
+        int comboBoxLANLoginUse_SelectedIndex = 0;
+        int comboBox_landhcpuse_SelectedIndex = 0;
+        int comboBox_lanckset_SelectedIndex = 0;
+        int comboBoxCom_setwifi_SelectedIndex = 0;
+        int comboBoxBaudRate_setwifi_SelectedIndex = 0;
+        int comboBoxParity_setwifi_SelectedIndex = 0;
+        int comboBoxStopBits_setwifi_SelectedIndex = 0;
+        int comboBoxDataBits_setwifi_SelectedIndex = 0;
+        int comboBox_WorkModel_wifi_Selected = 0;
+        int comboBox_wifiWorkmodel_wifi_SelectedIndex = 0;
+        int comboBox_heartpackageonoff_wifi_SelectedIndex = 0;
+        int comboBox_seriesbaserate_wifi_SelectedIndex = 0;
+        string comboBox_seriesbaserate_wifi_Selected = "";
+        int comboBox_setckwifi_SelectedIndex = 0;
+        int comboBoxWifiStationDHCPUse_SelectedInde = 0;
+        int comboBoxWifiAPNumber_SelectedIndex = 0;
+        int comboBoxWifiAPHeidap_SelectedIndex = 0;
+        int comboBoxWifiDesType_SelectedIndex = 0;
+        int comboBoxWIFILoginPackUse_SelectedIndex = 0;
+        string LanHeartContext = "";
+        string LanLoginPckContext = "";
+        string WifiHeartContext = "";
+        string WifiLoginPckContext = "";
+        bool IscheckBoxGSMHuanhangChecd = true;
+        bool ischeckBoxLanHuanhang = true;
+        bool ischeckBoxWifiHuanhang = true;
+        bool ischeckBoxAutogenerateGSMBB = false;
+        bool ischeckBoxAutoGenerateLANBBAcut = false;
+        bool ischeckBoxAutoGenerateWifiBB = false;
+        bool cbCheckGSMCommand_Checked = false;
+        bool cbCheckLanCommand_Checked = false;
+        bool cbCheckWifiCommand_Checked = false;
+        bool isSendWifiCommandSuccess = false;
+
+        //串口助手
+        long zs_acceptdatabytes = 0;
+        long zs_fasongdatabytescount = 0;
+        bool zs_autoreply = false;
+        bool zs_showtime = false;
+        bool zs_stopacceptdata = false;
+        bool zs_sendhexshowdata = false;
+        bool isZsAcceptdataShowHex = false;
+        bool is_zs_acceptdataautosave = false;
+        bool ischeckBox_zs_jiahuiche = false;
+        bool ischeckBox_zsjiahuanhang = false;
+        int inter = 1000;
+        int interval_time = 0;
+        long LastTime = 0;
+        Thread tAutoSendMsg = null;
+        Thread tSendData = null;
+        string zhushoufilePath = "";
+        bool isSendFileRunning = false;
+        bool isPauseSendFile = false;
+        bool IsSendFileCommand = false;
+        int SendFileCommandInterval = 1;
+
+        //日志保存
+        readonly object _lock = new object();
+        string FILE_NAME = null;
+        string LogStr = "";
+        int log_index = 0;
+        long _tempfilesize = 0;
         public mainForm()
         {
             // Every step below runs inside one try; an exception at any point skips the remaining

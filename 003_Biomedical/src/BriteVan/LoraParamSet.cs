@@ -1,0 +1,9 @@
+namespace BriteVan
+{
+    /// <summary>
+    /// LORA参数设置页
+    /// </summary>
+    public class LoraParamSet : BriteVan.SerialPage
+    {
+    }
+}
