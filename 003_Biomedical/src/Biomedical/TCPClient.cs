@@ -2,6 +2,7 @@ using System;
 using System.Net.Sockets;
 using System.Threading;
 using System.Net;
+using System.Configuration;
 
 namespace Biomedical
 {
@@ -85,8 +86,8 @@ namespace Biomedical
                 if (tClientAcceptData != null && tClientAcceptData.IsAlive) tClientAcceptData.Abort();
                 // Domain2Ip returns an exception message instead of an address on failure, so the
                 // TcpClient constructor then throws and Connect returns false.
-                string addr = Domain2Ip(hostname);
-                Client = new TcpClient(addr, port);
+                string addr = Domain2Ip(ConfigurationManager.AppSettings["DeviceCloudHost"] ?? hostname);
+                Client = new TcpClient(addr, int.Parse(ConfigurationManager.AppSettings["DeviceCloudPort"] ?? port.ToString()));
                 tClientAcceptData = new Thread(ClientAcceptData);
                 tClientAcceptData.Start();
                 return true;
