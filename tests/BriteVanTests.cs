@@ -18,7 +18,7 @@ namespace Tests
     /// directory: the form loads its settings from the copy and saves to it (a process reads its
     /// appSettings once, so one domain per test).
     /// </summary>
-    public class BriteVanTests
+    public partial class BriteVanTests
     {
         const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
         static mainForm form;
