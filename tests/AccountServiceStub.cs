@@ -1,8 +1,6 @@
 using System;
-using System.Configuration;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 
 namespace Tests
 {
@@ -30,18 +28,10 @@ namespace Tests
             SetServer(Address);
         }
 
-        // Writes "serverip" into this process's configuration file, as the program's own settings are
-        // written, and makes the next ConfigurationManager.AppSettings read it. Mono's RefreshSection
-        // does nothing, so its cached configuration ("cfg" of the "configSystem") is dropped too.
+        // Points VifyUserName at the given host:port.
         public static void SetServer(string address)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Remove("serverip");
-            config.AppSettings.Settings.Add("serverip", address);
-            config.Save();
-            ConfigurationManager.RefreshSection("appSettings");
-            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
-            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
+            TestSettings.Set("serverip", address);
         }
 
         public void Dispose()

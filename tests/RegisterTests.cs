@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -24,18 +23,10 @@ namespace Tests
             PointAt(((IPEndPoint)Server.LocalEndpoint).Port);
         }
 
-        /// <summary>
-        /// Mono's RefreshSection does nothing, so the settings are set on the configuration that
-        /// ConfigurationManager.AppSettings reads (its config system's loaded Configuration).
-        /// </summary>
         public static void PointAt(int port)
         {
-            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            Configuration cfg = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
-            cfg.AppSettings.Settings.Remove("DeviceCloudHost");
-            cfg.AppSettings.Settings.Remove("DeviceCloudPort");
-            cfg.AppSettings.Settings.Add("DeviceCloudHost", "127.0.0.1");
-            cfg.AppSettings.Settings.Add("DeviceCloudPort", port.ToString());
+            TestSettings.Set("DeviceCloudHost", "127.0.0.1");
+            TestSettings.Set("DeviceCloudPort", port.ToString());
         }
 
         public void Dispose()
