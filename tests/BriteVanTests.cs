@@ -123,11 +123,11 @@ namespace Tests
             string frames = string.Join("", CommandFormat.Instance.getSendCommandResult());
             foreach (string item in items) Assert.Contains(item, frames);
             Assert.False(F<GroupBox>(group).Enabled);
-            Assert.Equal("停止烧录", F<Button>(button).Text);
+            Assert.Equal(F<CommUtilLang>("language").btnSetCmdStop, F<Button>(button).Text);
             WaitForLog(log, "串口已经断开，不能发送命令");
             Click(button + "_Click");
             Assert.True(F<GroupBox>(group).Enabled);
-            Assert.Equal("开始烧录", F<Button>(button).Text);
+            Assert.Equal(F<CommUtilLang>("language").btnSetCmdStart, F<Button>(button).Text);
         }
 
         [Fact]
@@ -137,6 +137,8 @@ namespace Tests
             {
                 Open();
                 Assert.Equal("dev.example", F<TextBox>("tbServer1HostName").Text);
+                Assert.Equal("打开", F<ComboBox>("comboBoxHeartUse").Text);
+                Assert.Equal("点对点透传模式", F<ComboBox>("comboWorkModel").Text);
                 Assert.Equal("57600", F<ComboBox>("comboBaudRase").Text);
                 Assert.Equal("8E1", F<ComboBox>("comboBox_setckwifi").Text);
                 Assert.Equal("6543210987654321", F<TextBox>("ttbTuiBBAciId_lan").Text);
@@ -148,7 +150,17 @@ namespace Tests
                 Assert.NotNull(F<TabPage>("tabPage10").Parent);
                 Assert.Equal(Environment.CurrentDirectory, F<TextBox>("tbPath").Text);
             }, "tbServer1HostName=dev.example", "comboBaudRase=4", "comboBox_setckwifi=2",
-               "ttbTuiBBAciId_lan=6543210987654321", "comboBaudRase_lan=4", "interval_time=250", "type=1");
+               "ttbTuiBBAciId_lan=6543210987654321", "comboBaudRase_lan=4", "interval_time=250", "type=1", "comboWorkModel=1");
+            // in English the same entries and the fields after them load, and LAN Start starts on the first press
+            Run(() =>
+            {
+                Open();
+                Assert.Equal("On", F<ComboBox>("comboBoxHeartUse").Text);
+                Assert.Equal("Point-to-point passthrough mode", F<ComboBox>("comboWorkModel").Text);
+                Assert.Equal("CMNET", F<TextBox>("tbAPNName").Text);
+                Burn("btnSetCmd_lan", "gbGSMParam_lan", "rtbDataAccept_lan", "17,6543210987654321;");
+                Assert.Equal("6543210987654321", Saved("ttbTuiBBAciId_lan"));
+            }, "isLanguageEN=true", "comboWorkModel=1", "ttbTuiBBAciId_lan=6543210987654321");
         }
 
         [Fact]
@@ -175,12 +187,18 @@ namespace Tests
             Run(() =>
             {
                 Open();
+                object[] heartUse = F<ComboBox>("comboBoxHeartUse").Items.Cast<object>().ToArray();
+                object[] workModel = F<ComboBox>("comboWorkModel").Items.Cast<object>().ToArray();
                 F<RadioButton>("radioButton2").Checked = true;
-                Assert.Equal("Open", F<Button>("buttonOpen").Text);
+                foreach (string button in new[] { "buttonOpen", "buttonOpen_lan", "button_zs_openseriesport" })
+                    Assert.Equal("Open", F<Button>(button).Text);
                 Assert.Equal("Start ParaBurn", F<Button>("btnSetCmd").Text);
+                Assert.Equal("Start ParaBurn", F<Button>("btnSetCmd_lan").Text);
                 Assert.Equal("true", Saved("isLanguageEN"));
                 F<RadioButton>("radioButton1").Checked = true;
                 Assert.Equal("打开串口", F<Button>("buttonOpen").Text);
+                Assert.Equal(heartUse, F<ComboBox>("comboBoxHeartUse").Items.Cast<object>().ToArray());
+                Assert.Equal(workModel, F<ComboBox>("comboWorkModel").Items.Cast<object>().ToArray());
                 Assert.Equal("false", Saved("isLanguageEN"));
             });
         }
@@ -197,9 +215,13 @@ namespace Tests
                 F<ComboBox>("comboBox_ckset").SelectedIndex = 2;
                 F<ComboBox>("comboAdd1").SelectedIndex = 31;
                 F<TextBox>("tbAddValue1").Text = "x";
+                F<ComboBox>("comboBoxHeartUse").Text = "打开";
+                F<ComboBox>("comboWorkModel").Text = "点对点透传模式";
                 Burn("btnSetCmd", "gbGSMParam", "rtbDataAccept",
-                     "1,dev.example;", "15,1234567890123456;", "52,4142;", "55,9600;", "58,1;", "30,x;");
+                     "1,dev.example;", "15,1234567890123456;", "51,1;", "52,4142;", "10,1;", "55,9600;", "58,1;", "30,x;");
                 Assert.Equal("dev.example", Saved("tbServer1HostName"));
+                Assert.Equal("1", Saved("comboBoxHeartUse")); // loads back as 打开 / 点对点透传模式, see the settings test
+                Assert.Equal("1", Saved("comboWorkModel"));
                 Assert.Equal("1234567890123456", Saved("tbDeviceBBActId"));
                 Assert.Equal("2", Saved("comboBox_ckset"));
             });
@@ -231,9 +253,15 @@ namespace Tests
                 F<TextBox>("tbStationSSID_wifi").Text = "home";
                 F<ComboBox>("comboBox_wifiWorkmodel_wifi").SelectedIndex = 1;
                 F<ComboBox>("comboBoxWifiDesType").SelectedIndex = 4;
+                F<CheckBox>("checkBoxWifiHearPackHex").Checked = true;
+                F<TextBox>("tbHeartpackagecontext_wifi").Text = "70696E67";
                 Burn("btnSubmit_wifi", "groupBox_setwifi", "rtbDataAccept_setwifi", "43,home;", "12,2;", "34,4;");
                 Assert.Equal("home", Saved("tbStationSSID_wifi"));
                 Assert.Equal("1", Saved("comboBox_wifiWorkmodel_wifi"));
+                Assert.Equal("BBF+GETPARA=43\r", CommandFormat.Instance.commands.First(c => c.Number == 43).SelectCommand);
+                F<CheckBox>("checkBoxWifiHuanhang").Checked = true; // 不加回车
+                Burn("btnSubmit_wifi", "groupBox_setwifi", "rtbDataAccept_setwifi", "43,home;");
+                Assert.Equal("BBF+GETPARA=43", CommandFormat.Instance.commands.First(c => c.Number == 43).SelectCommand);
             });
         }
 

@@ -101,7 +101,7 @@ namespace Tests
             AnalysisVirComData rows = AnalysisVirComData.Instance;
             rows.Clear();
             byte[] buffers = rows.Buffers;
-            using (var dev = new SerialDevice("COM7", "15=" + BB))
+            using (var dev = new SerialDevice("COM7", "15=" + BB, "16=pw123456"))
             using (SerialPort sp = dev.Open())
             {
                 sp.Write("BBF+GETPARA=15\r");
@@ -116,6 +116,9 @@ namespace Tests
                 {
                     rows.Buffers = buffers;
                 }
+                sp.Write("BBF+GETPARA=15\rBBF+GETPARA=16\r"); // two answers in one read
+                Assert.True(dev.WaitFor(() => dev.Answers.Count == 3));
+                Assert.Equal(new[] { "+Para:15," + BB + "\r\n", "+Para:16,pw123456\r\n" }, rows.GetDataRow(sp));
             }
         }
 

@@ -104,6 +104,7 @@ namespace CustomSeries
                         remainsData.Add(this.split[1]);
                         tmpData.Add(remainsData.ToArray());
                         remainsData.Clear();
+                        i++;
                     }
                     else
                     {

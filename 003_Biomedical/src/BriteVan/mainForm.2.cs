@@ -27,9 +27,6 @@ namespace BriteVan
                 tbServer1HostName.Text = ConfigurationManager.AppSettings["tbServer1HostName"];
                 tbServer1Port.Text = ConfigurationManager.AppSettings["tbServer1Port"];
                 tbSendHeartPackIntervalTime.Text = ConfigurationManager.AppSettings["tbSendHeartPackIntervalTime"];
-                // The backing field is set before SelectedIndex. Setting SelectedIndex then raises
-                // SelectedIndexChanged, which overwrites the field with SelectedIndex - 1. For
-                // example, a stored 2 ends up as 1.
                 comboBoxHeartUse_SelectedIndex = int.Parse(ConfigurationManager.AppSettings["comboBoxHeartUse"]);
                 comboBoxHeartUse.SelectedIndex = int.Parse(ConfigurationManager.AppSettings["comboBoxHeartUse"]);
                 tbHeartContext.Text = ConfigurationManager.AppSettings["tbHeartContext"];
@@ -612,19 +609,18 @@ namespace BriteVan
 
         private void comboBoxHeartUse_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // The stored value is one less than the combo index, so the first entry gives -1.
-            comboBoxHeartUse_SelectedIndex = comboBoxHeartUse.SelectedIndex - 1;
+            comboBoxHeartUse_SelectedIndex = comboBoxHeartUse.SelectedIndex;
         }
 
         private void comboWorkModel_SelectedIndexChanged(object sender, EventArgs e)
         {
-            comboWorkModel_SelectedIndex = comboWorkModel.SelectedIndex - 1;
+            comboWorkModel_SelectedIndex = comboWorkModel.SelectedIndex;
 
         }
 
         private void comboBaudRase_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Unlike the heartbeat and work-mode handlers, this keeps the raw index. The reconnect
+            // Like the heartbeat and work-mode handlers, this keeps the raw index. The reconnect
             // code applies the minus-one offset itself.
             comboBaudRase_SelectedIndex = comboBaudRase.SelectedIndex;
         }

@@ -66,7 +66,7 @@ namespace BriteVan
                     tbBasicsAccountBB_wifi.Text = result.NUI;
                 }
                
-                 InitWifiCommand(!checkBoxWifiHearPackHex.Checked);
+                 InitWifiCommand(ischeckBoxWifiHuanhang);
                  ChangeCOnfiguration("tbTargetAddress_wifi", tbTargetAddress_wifi.Text.Trim());
                  ChangeCOnfiguration("tbTargetPort_wifi", tbTargetPort_wifi.Text.Trim());
                  ChangeCOnfiguration("comboBox_WorkModel_wifi", comboBox_WorkModel_wifi_Selected.ToString()??"");

@@ -493,7 +493,7 @@ namespace BriteVan
             this.comboBoxHeartUse.Name = "comboBoxHeartUse";
             this.comboBoxHeartUse.Size = new Size(200, 20);
             this.comboBoxHeartUse.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.comboBoxHeartUse.Items.AddRange(new object[] {"", "关闭", "打开"});
+            this.comboBoxHeartUse.Items.AddRange(new object[] {"关闭", "打开"});
             this.comboBoxHeartUse.SelectedIndexChanged += new EventHandler(this.comboBoxHeartUse_SelectedIndexChanged);
             this.label47.AutoSize = true;
             this.label47.Location = new Point(10, 119);
@@ -535,7 +535,7 @@ namespace BriteVan
             this.comboWorkModel.Name = "comboWorkModel";
             this.comboWorkModel.Size = new Size(200, 20);
             this.comboWorkModel.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.comboWorkModel.Items.AddRange(new object[] {"", "通用透传模式", "点对点透传模式"});
+            this.comboWorkModel.Items.AddRange(new object[] {"通用透传模式", "点对点透传模式"});
             this.comboWorkModel.SelectedIndexChanged += new EventHandler(this.comboWorkModel_SelectedIndexChanged);
             this.labBaudRase.AutoSize = true;
             this.labBaudRase.Location = new Point(10, 215);

@@ -646,6 +646,7 @@ namespace BriteVan
 
             label67.Text = language.label67;
             btnSetCmd.Text = language.btnSetCmdStart;
+            btnSetCmd_lan.Text = language.btnSetCmdStart;
 
 
             groupBoxBasicMessage.Text = language.groupBoxBasicMessage;
@@ -655,6 +656,8 @@ namespace BriteVan
             labelStopBits.Text = language.labelStopBits;
             labelDataBits.Text = language.labelDataBits;
             buttonOpen.Text = language.buttonOpen;
+            buttonOpen_lan.Text = language.buttonOpen;
+            button_zs_openseriesport.Text = language.buttonOpen;
             gbMessAcceptArea.Text = language.gbMessAcceptArea;
             btnClearAcceptData.Text = language.btnClearAcceptData;
             labelProduct.Text = language.labelProduct;
