@@ -1,5 +1,6 @@
 using System;
 using System.IO.Ports;
+using System.Text;
 using System.Windows.Forms;
 using BriteVan;
 using CustomSeries;
@@ -120,6 +121,48 @@ namespace Tests
         public void WifiReceiveHandlerMatchesTheDevicesAnswers()
         {
             Run(() => Receive("serialPort_wifi", "btnSubmit_wifi_Click", "serialPortwifi_DataReceived", "rtbDataAccept_setwifi", "tbTargetAddress_wifi"));
+        }
+
+        [Fact]
+        public void AssistantSendsTextOrHexAndShowsAndEchoesWhatComesBack()
+        {
+            Run(() =>
+            {
+                const string answer = "+Para:15,1234567890ABCDEF\r\n";
+                using (var dev = new SerialDevice("COM7", "15=1234567890ABCDEF"))
+                {
+                    Open();
+                    SerialPort sp = OpenOn(dev, "serialPort_tiaoshi");
+                    // as the assistant's 打开串口 sets it once Func_ConnectCom has opened the port
+                    typeof(mainForm).GetField("flagComConnected", Any).SetValue(form, true);
+                    RichTextBox area = F<RichTextBox>("richTextBox_zs_dataacceptarea");
+                    F<CheckBox>("checkBox_zs_jiahuiche").Checked = true;
+                    F<TextBox>("textBox_zs_senddataarea").Text = "BBF+GETPARA=15";
+                    Click("btn_zs_datasend_Click");
+                    Assert.True(dev.WaitFor(() => dev.Answers.Count == 1));
+                    Assert.Equal("BBF+GETPARA=15\r", dev.Received[0]);
+                    Call("serialPortwifi_tiaoshi_DataReceived", sp, null);
+                    Assert.Equal(answer, area.Text);
+                    Assert.Equal("15", F<Label>("lab_zs_datasendarea").Text);
+                    Assert.Equal("27", F<Label>("lab_zs_acceptareacount").Text);
+
+                    // hex both ways, and 自动回复 writes what arrived back to the device
+                    area.Clear();
+                    F<CheckBox>("cb_zs_sendhexshowdata").Checked = true;
+                    F<CheckBox>("checkBox_zs_accpetdatahexshow").Checked = true;
+                    F<CheckBox>("checkBox_zs_autoreply").Checked = true;
+                    F<TextBox>("textBox_zs_senddataarea").Text = "4242462B474554504152413D3135";
+                    Click("btn_zs_datasend_Click");
+                    Assert.True(dev.WaitFor(() => dev.Answers.Count == 2));
+                    Assert.Equal("BBF+GETPARA=15\r", dev.Received[1]);
+                    Call("serialPortwifi_tiaoshi_DataReceived", sp, null);
+                    Assert.Equal(BitConverter.ToString(Encoding.ASCII.GetBytes(answer)).Replace('-', ' ') + " \n", area.Text);
+                    Assert.True(dev.WaitFor(() => dev.Received.Count == 3));
+                    Assert.Equal(answer, dev.Received[2]);
+                    Assert.Equal("57", F<Label>("lab_zs_datasendarea").Text);
+                    Assert.Equal("54", F<Label>("lab_zs_acceptareacount").Text);
+                }
+            });
         }
 
         [Fact]
