@@ -32,11 +32,19 @@ namespace Tests
             c.addRequestUid(Dev, Req, Req, 7);
             c.addRequestUid(Dev, Other, Other, 8);
             c.setBindingAccountUserid(Sender, Bound);
+            c.setBindingAccountUserid(Sender, Other);
             c.SetFatherActid(Sender, Father);
 
             Assert.True(c.ExchangeData(Dev, new CaltaVioProtocolPackage { PUI = Sender, PO = 45 }, 7));
-            Assert.Equal(new[] { Req + ">" + Req, Sender + ">" + Sender, Bound + ">" + Bound, Father + ">" + Father }, sent);
+            Assert.Equal(new[] { Req + ">" + Req, Sender + ">" + Sender, Bound + ">" + Bound, Other + ">" + Other, Father + ">" + Father }, sent);
             Assert.False(c.ExchangeData(Dev, new CaltaVioProtocolPackage { PUI = "9999999999999999" }, 7));
+
+            // stopping one binding keeps the other; an unknown account has none to stop
+            Assert.True(c.StopBindingAccountUserid(Sender, Bound));
+            Assert.False(c.StopBindingAccountUserid("9999999999999999", Bound));
+            sent.Clear();
+            c.ExchangeData(Dev, new CaltaVioProtocolPackage { PUI = Sender, PO = 45 }, 7);
+            Assert.Equal(new[] { Req + ">" + Req, Sender + ">" + Sender, Other + ">" + Other, Father + ">" + Father }, sent);
         }
 
         [Fact]
@@ -156,6 +164,8 @@ namespace Tests
             skt.SetAnalyzeUserToList(Req + "," + Other);
             Assert.Equal(new[] { Req, Other }, skt.onNetUser);
             Assert.Equal(Req + "," + Other, skt.getOnNetUser());
+            skt.SetAnalyzeUserToList(new ClientSocket().getOnNetUser());
+            Assert.Empty(skt.onNetUser);
         }
     }
 }

@@ -71,8 +71,9 @@ namespace Tests
         }
 
         /// <summary>One tab's receive handler: a value the device cannot read is answered +SETPARA:ERROR
-        /// (logged as a failure), the burn's last answer logs 设置完毕, and a query answer marks the item.</summary>
-        static void Receive(string port, string start, string handler, string log, string field)
+        /// (logged as a failure), the burn's last answer logs 设置完毕 and sets the port to the chosen 8N2
+        /// for its reopen, and a query answer marks the item.</summary>
+        static void Receive(string port, string start, string handler, string log, string field, string framing, int index8N2)
         {
             using (var dev = new SerialDevice("COM7"))
             {
@@ -90,11 +91,14 @@ namespace Tests
                 Click(start);
 
                 F<TextBox>(field).Text = value;
+                F<ComboBox>(framing).SelectedIndex = index8N2;
+                typeof(mainForm).GetField("comboBoxComText", Any).SetValue(form, dev.PortName); // as the tab's open sets it
                 int answers = dev.Answers.Count;
                 Click(start);
                 Pump(dev, () => dev.Answers.Count == answers + cf.getSendCommandResult().Length);
                 Call(handler, sp, null);
                 Assert.Contains("设置完毕", rtb.Text);
+                Assert.Equal(StopBits.Two, sp.StopBits);
 
                 sp.Open(); // the handler closed it to reopen with the new framing, which Mono cannot
                 cf.SendSelectCommands();
@@ -108,19 +112,19 @@ namespace Tests
         [Fact]
         public void GsmReceiveHandlerMatchesTheDevicesAnswers()
         {
-            Run(() => Receive("serialPort", "btnSetCmd_Click", "serialPort_DataReceived", "rtbDataAccept", "tbServer1HostName"));
+            Run(() => Receive("serialPort", "btnSetCmd_Click", "serialPort_DataReceived", "rtbDataAccept", "tbServer1HostName", "comboBox_ckset", 4));
         }
 
         [Fact]
         public void LanReceiveHandlerMatchesTheDevicesAnswers()
         {
-            Run(() => Receive("serialPort_lan", "btnSetCmd_lan_Click", "serialPort_DataReceived_lan", "rtbDataAccept_lan", "tbServer1HostName_lan"));
+            Run(() => Receive("serialPort_lan", "btnSetCmd_lan_Click", "serialPort_DataReceived_lan", "rtbDataAccept_lan", "tbServer1HostName_lan", "comboBox_lanckset", 3));
         }
 
         [Fact]
         public void WifiReceiveHandlerMatchesTheDevicesAnswers()
         {
-            Run(() => Receive("serialPort_wifi", "btnSubmit_wifi_Click", "serialPortwifi_DataReceived", "rtbDataAccept_setwifi", "tbTargetAddress_wifi"));
+            Run(() => Receive("serialPort_wifi", "btnSubmit_wifi_Click", "serialPortwifi_DataReceived", "rtbDataAccept_setwifi", "tbTargetAddress_wifi", "comboBox_setckwifi", 3));
         }
 
         [Fact]

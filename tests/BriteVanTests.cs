@@ -89,6 +89,11 @@ namespace Tests
         /// <summary>Runs a click that ends in a MessageBox, closes the box and returns its text.</summary>
         static string MessageOf(string handler)
         {
+            return MessageOf(() => Click(handler));
+        }
+
+        static string MessageOf(Action action)
+        {
             string text = null;
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -101,7 +106,7 @@ namespace Tests
                 }
             };
             timer.Start();
-            try { Click(handler); } finally { timer.Dispose(); }
+            try { action(); } finally { timer.Dispose(); }
             return text;
         }
 
@@ -161,6 +166,8 @@ namespace Tests
                 Burn("btnSetCmd_lan", "gbGSMParam_lan", "rtbDataAccept_lan", "17,6543210987654321;");
                 Assert.Equal("6543210987654321", Saved("ttbTuiBBAciId_lan"));
             }, "isLanguageEN=true", "comboWorkModel=1", "ttbTuiBBAciId_lan=6543210987654321");
+            // a setting that cannot be read is shown
+            Run(() => Assert.NotNull(MessageOf(() => Open())), "IsLogo=yes");
         }
 
         [Fact]

@@ -61,6 +61,7 @@ namespace Tests
             sender.PET = 1;
             sender.PD = (byte[])body.Clone();
             byte[] frame = sender.getAnalyzeMessagePackage();
+            Assert.Equal(frame, sender.getAnalyzeMessagePackage()); // a resend is encrypted once, too
 
             CaltaVioProtocolPackage receiver = new CaltaVioProtocolPackage();
             receiver.SetAnalyzeMessagePackage(frame);

@@ -148,6 +148,9 @@ namespace Tests
                     Assert.Equal(clicks[i][1], ctl.Controls["labStatus"].Text.TrimEnd());
                 }
                 Assert.Equal(new[] { "BBF+GETPARA=15\r", "BBF+GETPARA=16\r", "BBF+GETPARA=17\r" }, dev.Received);
+                ctl.GetIndex = "9"; // a one-digit number's prefix is a character shorter
+                ctl.Receiver("+Para:9," + BB + "\r\n");
+                Assert.Equal("本设备BB号是" + BB, ctl.Controls["labStatus"].Text.TrimEnd());
             }
         }
     }

@@ -42,7 +42,7 @@ namespace CustomSeries
             {
                 IFormatter formatter = new BinaryFormatter();
                 formatter.Serialize(ms, obj);
-                return ms.GetBuffer();
+                return ms.ToArray();
             }
         }
 

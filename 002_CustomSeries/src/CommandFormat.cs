@@ -169,9 +169,9 @@ namespace CustomSeries
         }
 
         /// <summary>
-        /// Sends all set frames, spaced 1 second apart, then waits 4 seconds. IsFinished becomes
-        /// true only when the last frame is reached, so the loop rebuilds and resends everything if
-        /// a write fails before the end. With no commands at all, IsFinished stays false and the
+        /// Sends all set frames, spaced 1 second apart, then waits 4 seconds. IsFinished stays true
+        /// only when the last frame is sent, so the loop rebuilds and resends everything if any
+        /// write fails. With no commands at all, IsFinished stays false and the
         /// loop repeats forever.
         /// </summary>
         private void Run()
@@ -199,6 +199,7 @@ namespace CustomSeries
 
                         if (!SendMessage(this.SP, this.rtbShowLog, PostCommands[i]))
                         {
+                            this.IsFinished = false;
                             break;
                         }
 

@@ -87,28 +87,29 @@ namespace CustomSeries
         /// </summary>
         public void Receiver(string text)
         {
-            int index = text.IndexOf(string.Format("+Para:{0},", GetIndex));
-            // With the match at 0, the text must hold at least 25 chars (9 + 16) before the
-            // 16-char value can be cut out.
-            if (index >= 0 && text.Length >= index + 16+9)
+            string prefix = string.Format("+Para:{0},", GetIndex);
+            int index = text.IndexOf(prefix);
+            // The text must hold the whole prefix and the 16-char value after it, which is taken
+            // right past the prefix ("+Para:9," is 8 chars, "+Para:15," is 9).
+            if (index >= 0 && text.Length >= index + 16 + prefix.Length)
             {
-                // The value is taken 9 chars past the start of the matched prefix, whatever the
-                // prefix length.
-                string BB = text.Substring(index + 9, 16);
+                string BB = text.Substring(index + prefix.Length, 16);
                 SetLabelText(string.Format("本设备BB号是{0}", BB));
             }
-            index = text.IndexOf(string.Format("+Para:{0},", PassIndex));
-            if (index>=0&&text.Length >= index + 9)
+            prefix = string.Format("+Para:{0},", PassIndex);
+            index = text.IndexOf(prefix);
+            if (index>=0&&text.Length >= index + prefix.Length)
             {
-                // The password has no fixed length; everything from 9 chars past the match to the
+                // The password has no fixed length; everything from the end of the prefix to the
                 // end of the text is shown.
-                string Password = text.Substring(index + 9, text.Length - index - 9);
+                string Password = text.Substring(index + prefix.Length, text.Length - index - prefix.Length);
                 SetLabelText(string.Format("本设备密码是{0}", Password));
             }
-            index = text.IndexOf(string.Format("+Para:{0},", RemoteIndex));
-            if (index>=0&& text.Length >= index + 16 + 9)
+            prefix = string.Format("+Para:{0},", RemoteIndex);
+            index = text.IndexOf(prefix);
+            if (index>=0&& text.Length >= index + 16 + prefix.Length)
             {
-                string RemoteBB = text.Substring(index + 9, 16);
+                string RemoteBB = text.Substring(index + prefix.Length, 16);
                 SetLabelText(string.Format("透传目标BB号是{0}", RemoteBB));
             }
         }

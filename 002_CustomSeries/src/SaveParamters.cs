@@ -16,17 +16,17 @@ namespace CustomSeries
                 if (sp == null)
                     return;
 
-                // Every exception from serializing or writing is swallowed below, so a failed save
-                // gives the caller no sign.
+                // An exception from serializing or writing goes on to the caller, so a failed save
+                // is not taken for a saved one.
                 byte[] arry = CommUtilMethod.ObjectToBytes(sp);
 
                 // The file lives in the current working directory, so a changed working directory
                 // reads and writes a different file.
                 CommUtilMethod.SetRegistryData(Environment.CurrentDirectory, CommUtilMethod.sername, arry);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-
+                throw;
             }
         }
         /// <summary>
@@ -75,9 +75,9 @@ namespace CustomSeries
                         break;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-
+                throw;
             }
         }
         /// <summary>

@@ -22,9 +22,7 @@ namespace Biomedical
             FUIPL = 0;
             FUIP = "";
             SUIC = 2;
-            // This default has 15 characters, so a build without setting SUI writes one byte short
-            // and a parse of it misreads every later field.
-            SUI = "000000000000000";
+            SUI = "0000000000000000";
             SUIPL = 0;
             SUIP = "";
         }

@@ -67,8 +67,8 @@ namespace Biomedical
                 if (pack[n] == 0x24)
                 {
 
-                    ushort l = CallBackForm.byteToUInt16(new byte[] { pack[n + 24], pack[n + 25] });
-                    PDL = l;
+                    int l = CallBackForm.byteToUInt16(new byte[] { pack[n + 24], pack[n + 25] });
+                    PDL = (ushort)l;
                     l += 30;
                     if (pack.Length - n < l)
                     {
@@ -135,20 +135,23 @@ namespace Biomedical
         }
         public byte[] getAnalyzeMessagePackage()
         {
+            // The body is encrypted into a copy, so PD stays plain and a second build is the same.
+            byte[] data = PD;
             if (PD != null)
             {
                 if (PD.Length > 0)
                 {
                     if (PET == 0x01 && key != null)
-                        PD = TeaClass.TEA_encrypt(PD, key);
+                        data = TeaClass.TEA_encrypt(PD, key);
                 }
             }
             if (PD == null)
             {
                 PDL = 0;
                 PD = new byte[0];
+                data = PD;
             }
-            PDL = (ushort)PD.Length;
+            PDL = (ushort)data.Length;
             byte[] c = new byte[PDL + 30];
             int i = 0;
             c[i++] = PB;
@@ -177,7 +180,7 @@ namespace Biomedical
             }
             for (int j = 0; j < PDL; j++)
             {
-                c[i++] = PD[j];
+                c[i++] = data[j];
             }
             PC = CallBackForm.CRC16(c, i);
             byte[] bytePC = BitConverter.GetBytes(PC);

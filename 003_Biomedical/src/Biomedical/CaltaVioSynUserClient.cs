@@ -242,9 +242,9 @@ namespace Biomedical
                 string uid = pck.PUI;
                 if (dictUserClient.ContainsKey(key))
                 {
-                    try
+                    foreach(KeyValuePair<string,RequestItem> kv in dictUserClient[key].RequestUserList)
                     {
-                        foreach(KeyValuePair<string,RequestItem> kv in dictUserClient[key].RequestUserList)
+                        try
                         {
                             if (dictUserClient.ContainsKey(kv.Key))
                             {
@@ -255,9 +255,9 @@ namespace Biomedical
                                 }
                             }
                         }
+                        catch (Exception)
+                        { }
                     }
-                    catch (Exception)
-                    { }
                 }
                 //给自己转发数据
                 if (dictUserClient.ContainsKey(uid))
@@ -308,9 +308,9 @@ namespace Biomedical
             cacheLock.EnterWriteLock();
             try
             {
-                if (dictUserClient[key].bindingAct.IndexOf(bindingid) >= 0)
+                if (dictUserClient.ContainsKey(key) && dictUserClient[key].bindingAct.IndexOf(bindingid) >= 0)
                 {
-                    dictUserClient[key].bindingAct.Clear();
+                    dictUserClient[key].bindingAct.Remove(bindingid);
                     dictUserClient[key].bindingAct.TrimExcess();
                     GC.Collect();
                     return true;

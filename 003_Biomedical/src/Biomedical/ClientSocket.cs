@@ -71,7 +71,7 @@ namespace Biomedical
             //清空原始记录
             onNetUser.Clear();
             //形成新的记录
-            string[] iu = package.Split(',');
+            string[] iu = package.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < iu.Length; i++)
             {
                 onNetUser.Add(iu[i]);

@@ -391,7 +391,7 @@ namespace Biomedical
             int length = list.Count;
             int x = length / 13;
             int c2 = length % 13;
-            for (int v = 0; v <= x; v++)
+            for (int v = 0; v * 13 < length; v++)
             {
                 CaltaVioSelectOnLineStatus sta = new CaltaVioSelectOnLineStatus();
                 int count = 13;

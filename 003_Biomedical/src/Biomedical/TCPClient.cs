@@ -83,7 +83,7 @@ namespace Biomedical
         {
             try
             {
-                if (tClientAcceptData != null && tClientAcceptData.IsAlive) tClientAcceptData.Abort();
+                CloseSocket();
                 // Domain2Ip returns an exception message instead of an address on failure, so the
                 // TcpClient constructor then throws and Connect returns false.
                 string addr = Domain2Ip(ConfigurationManager.AppSettings["DeviceCloudHost"] ?? hostname);

@@ -17,8 +17,8 @@ namespace BriteVan
     {
         /// <summary>
         /// Loads each form field from appSettings. Any missing key or non-numeric index throws
-        /// inside int.Parse. The catch below then stops the load at that point, so every field
-        /// after the failing key keeps its designer default.
+        /// inside int.Parse. The catch below then stops the load at that point and shows the error,
+        /// so every field after the failing key keeps its designer default.
         /// </summary>
         private void InitUIText()
         {
@@ -141,7 +141,10 @@ namespace BriteVan
                   
 
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         //更新组合框的SelectedIndex
@@ -238,9 +241,6 @@ namespace BriteVan
                                         case 0:
                                             // Only the parity changes across these cases; data
                                             // bits stay "8" and stop bits are "1" or "2".
-                                            // Func_ConnectCom matches stop bits only against
-                                            // "None", "One", "OnePointFive" and "Two", so "1" and
-                                            // "2" leave StopBits as the port already had it.
                                             this.flagComConnected = this.Func_ConnectCom(this.serialPort, this.comboBoxComText, this.comboBoxBaudRateTextCmd, "8", "1", "None");
                                             break;
                                         case 1:
@@ -276,16 +276,13 @@ namespace BriteVan
                                         this.AddRichTextBoxMess(this.rtbDataAccept, "Restart Open serial port success");
 
                                         // The two baud lists are offset by one entry. For example,
-                                        // comboBaudRase index 3 selects comboBoxBaudRate index 2.
-                                        // The saved setting, however, stores the unshifted value
-                                        // 3.
+                                        // comboBaudRase index 3 selects comboBoxBaudRate index 2,
+                                        // and 2 is saved.
                                         this.SetIndexCombo(comboBoxBaudRate, (comboBaudRase_SelectedIndex - 1).ToString());
-                                        this.ChangeCOnfiguration("comboBoxBaudRate", comboBaudRase_SelectedIndex.ToString());
+                                        this.ChangeCOnfiguration("comboBoxBaudRate", (comboBaudRase_SelectedIndex - 1).ToString());
                                         this.SetButtonText(this.buttonOpen, language.buttonClose);
-                                        // Cases 0 to 3 map to the parity, stop-bit and data-bit
-                                        // combo indexes by their position in those lists. Shift
-                                        // values 4 and 5 reopen the port but leave the combos
-                                        // unchanged.
+                                        // Cases 0 to 5 map to the parity, stop-bit and data-bit
+                                        // combo indexes by their position in those lists.
                                         switch (comboBox_ckset_SelectedIndex - 1)
                                         {
                                             case 0:
@@ -305,6 +302,16 @@ namespace BriteVan
                                                 break;
                                             case 3:
                                                 this.SetIndexCombo(comboBoxParity, "0");
+                                                this.SetIndexCombo(comboBoxStopBits, "2");
+                                                this.SetIndexCombo(comboBoxDataBits, "0");
+                                                break;
+                                            case 4:
+                                                this.SetIndexCombo(comboBoxParity, "3");
+                                                this.SetIndexCombo(comboBoxStopBits, "2");
+                                                this.SetIndexCombo(comboBoxDataBits, "0");
+                                                break;
+                                            case 5:
+                                                this.SetIndexCombo(comboBoxParity, "1");
                                                 this.SetIndexCombo(comboBoxStopBits, "2");
                                                 this.SetIndexCombo(comboBoxDataBits, "0");
                                                 break;
@@ -439,6 +446,16 @@ namespace BriteVan
                                                 this.SetIndexCombo(comboBoxStopBits_lan, "2");
                                                 this.SetIndexCombo(comboBoxDataBits_lan, "0");
                                                 break;
+                                            case 4:
+                                                this.SetIndexCombo(comboBoxParity_lan, "3");
+                                                this.SetIndexCombo(comboBoxStopBits_lan, "2");
+                                                this.SetIndexCombo(comboBoxDataBits_lan, "0");
+                                                break;
+                                            case 5:
+                                                this.SetIndexCombo(comboBoxParity_lan, "1");
+                                                this.SetIndexCombo(comboBoxStopBits_lan, "2");
+                                                this.SetIndexCombo(comboBoxDataBits_lan, "0");
+                                                break;
                                         }
                                         if (this.cbCheckLanCommand_Checked)
                                         {
@@ -511,7 +528,7 @@ namespace BriteVan
                 }
                 catch
                 {
-
+                    AddRichTextBoxMess(rtbDataAccept, "发送命令：" + text + "失败\n");
                 }
             }
         }
@@ -526,7 +543,7 @@ namespace BriteVan
                 }
                 catch
                 {
-
+                    AddRichTextBoxMess(rtbDataAccept_lan, "发送命令：" + text + "失败\n");
                 }
             }
         }
@@ -541,7 +558,7 @@ namespace BriteVan
                 }
                 catch
                 {
-
+                    AddRichTextBoxMess(rtbDataAccept_setwifi, "发送命令：" + text + "失败\n");
                 }
             }
         }
@@ -761,13 +778,14 @@ namespace BriteVan
             else if (parity == "Space")
                 sport.Parity = System.IO.Ports.Parity.Space;
 
+            // The reopen after a burn passes "1" or "2", the combos pass the names.
             if (StopBit == "None")
                 sport.StopBits = System.IO.Ports.StopBits.None;
-            else if (StopBit == "One")
+            else if (StopBit == "One" || StopBit == "1")
                 sport.StopBits = System.IO.Ports.StopBits.One;
             else if (StopBit == "OnePointFive")
                 sport.StopBits = System.IO.Ports.StopBits.OnePointFive;
-            else if (StopBit == "Two")
+            else if (StopBit == "Two" || StopBit == "2")
                 sport.StopBits = System.IO.Ports.StopBits.Two;
             // A threshold of one raises DataReceived for every incoming byte. The row parser then
             // buffers until a line is complete.

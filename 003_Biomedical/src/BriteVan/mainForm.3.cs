@@ -707,10 +707,10 @@ namespace BriteVan
                 if (this.flagComConnected)
                 {
 
-                    AddRichTextBoxMess(this.rtbDataAccept, "Restart Open serial port success");
+                    AddRichTextBoxMess(this.rtbDataAccept_setwifi, "Restart Open serial port success");
                     SetIndexCombo(this.comboBoxBaudRate_setwifi, comboBox_seriesbaserate_wifi_SelectedIndex.ToString() ?? "");
-                    ChangeCOnfiguration("comboBoxBaudRate", this.comboBox_seriesbaserate_wifi_SelectedIndex.ToString() ?? "");
-                    SetButtonText(this.buttonOpen, language.buttonClose);
+                    ChangeCOnfiguration("comboBoxBaudRate_setwifi", this.comboBox_seriesbaserate_wifi_SelectedIndex.ToString() ?? "");
+                    SetButtonText(this.buttonOpen_setwifi, language.buttonClose);
                     // These copy the new framing back into the Wi-Fi serial combos by item index.
                     // Parity None is 0, Even is 1 and Odd is 3, and stop-bits index 2 selects two
                     // stop bits.
@@ -748,14 +748,30 @@ namespace BriteVan
 
                             }
                             break;
+                        case 4:
+                            {
+                                SetIndexCombo(this.comboBoxParity_setwifi, "3");
+                                SetIndexCombo(this.comboBoxStopBits_setwifi, "2");
+                                SetIndexCombo(this.comboBoxDataBits_setwifi, "0");
+
+                            }
+                            break;
+                        case 5:
+                            {
+                                SetIndexCombo(this.comboBoxParity_setwifi, "1");
+                                SetIndexCombo(this.comboBoxStopBits_setwifi, "2");
+                                SetIndexCombo(this.comboBoxDataBits_setwifi, "0");
+
+                            }
+                            break;
                     }
                     return true;
                 }
                 else
                 {
 
-                    SetButtonText(this.buttonOpen, language.buttonOpen);
-                    AddRichTextBoxMess(this.rtbDataAccept, "Restart Open serial port fail");
+                    SetButtonText(this.buttonOpen_setwifi, language.buttonOpen);
+                    AddRichTextBoxMess(this.rtbDataAccept_setwifi, "Restart Open serial port fail");
                 }
             }
             catch

@@ -437,7 +437,7 @@ namespace BriteVan
                     // The interval is in milliseconds and is used directly by Thread.Sleep in the
                     // sender loop.
                     inter = int.Parse(tb_zs_autosendatainterval.Text.Trim());
-                    if (inter == 0)
+                    if (inter <= 0)
                     {
                         return false;
                     }
@@ -461,6 +461,7 @@ namespace BriteVan
             }
             catch
             {
+                MessageBox.Show("自动发送间隔格式不对。");
             }
             return false;
         }
@@ -967,7 +968,7 @@ namespace BriteVan
                 else
                 {
                   // 获取文件大小实例
-                  fs = new FileStream(zhushoufilePath, FileMode.Open);
+                  fs = new FileStream(zhushoufilePath, FileMode.Open, FileAccess.Read);
                   //变量初始化
                   long sendCount = fs.Length;
                   int n1 = 0;

@@ -123,7 +123,7 @@ namespace BriteVan
         public mainForm()
         {
             // Every step below runs inside one try; an exception at any point skips the remaining
-            // setup steps without any message.
+            // setup steps and shows its message.
             InitializeComponent();
             try
             {
@@ -136,7 +136,7 @@ namespace BriteVan
                     Type = int.Parse(tmpType);
                 }
                 // A missing "IsUseIcon" setting throws here, and the tab and callback setup after
-                // this line is skipped.
+                // this line is skipped; the catch below says why.
                 IsUseIcon = bool.Parse(ConfigurationManager.AppSettings["IsUseIcon"]);
                 InitUIText();
                 //窗体关闭的消息
@@ -237,9 +237,9 @@ namespace BriteVan
                     tabPage6.Parent = null;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
 
         }
