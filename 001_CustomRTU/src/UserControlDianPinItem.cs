@@ -9,13 +9,13 @@ namespace CustomRTU
         private int _idx = 1;
 
         /// <summary>
-        /// Maps each mode label to the numeric code sent in the IOSET command; every label in data1
-        /// and data2 must have an entry here.
+        /// Maps each mode label to the numeric code sent in the IOSET command; every label in
+        /// modesWithSampling and modesWithoutSampling must have an entry here.
         /// </summary>
-        private Dictionary<string, int> dctData = new Dictionary<string, int>() { { "关闭", 0 }, { "输入", 1 }, { "数字输出", 2 }, { "电压采样", 3 }, { "电流采样", 4 }, { "数字输入", 5 } };
+        private Dictionary<string, int> modeCodes = new Dictionary<string, int>() { { "关闭", 0 }, { "输入", 1 }, { "数字输出", 2 }, { "电压采样", 3 }, { "电流采样", 4 }, { "数字输入", 5 } };
 
-        private List<string> data1 = new List<string>() { "关闭", "输入", "数字输出", "电压采样", "电流采样", "数字输入" };
-        private List<string> data2 = new List<string>() { "关闭", "输入", "数字输出", "数字输入" };
+        private List<string> modesWithSampling = new List<string>() { "关闭", "输入", "数字输出", "电压采样", "电流采样", "数字输入" };
+        private List<string> modesWithoutSampling = new List<string>() { "关闭", "输入", "数字输出", "数字输入" };
 
         public int IDX
         {
@@ -30,12 +30,12 @@ namespace CustomRTU
                 // boxes.
                 if (_idx < 7)
                 {
-                    comboModel.DataSource = data1;
+                    comboModel.DataSource = modesWithSampling;
                     comboModel.SelectedIndex = 0;
                 }
                 else
                 { 
-                    comboModel.DataSource = data2;
+                    comboModel.DataSource = modesWithoutSampling;
                     comboModel.SelectedIndex = 0;
                 }
             }
@@ -51,10 +51,10 @@ namespace CustomRTU
             comboModel.SelectedIndex = 0;
         }
 
-        private int comboModel_SelectedIndex = 0;
+        private int modeCode = 0;
         /// <summary>
         /// Runs when IDX swaps the data source and when the selection changes; empty text (no item
-        /// bound yet) is skipped. Texts absent from dctData would throw KeyNotFoundException, so
+        /// bound yet) is skipped. Texts absent from modeCodes would throw KeyNotFoundException, so
         /// list entries must match its keys.
         /// </summary>
         private void comboModel_SelectedIndexChanged(object sender, EventArgs e)
@@ -62,11 +62,11 @@ namespace CustomRTU
             string text = comboModel.Text;
             if (string.IsNullOrEmpty(text)) return;
 
-            // The mode code comes from the item text through dctData, not from the list position,
-            // because data2 omits modes 3 and 4: for "数字输入" in data2, SelectedIndex is 3 but the
-            // code is 5.
-            comboModel_SelectedIndex = dctData[text];
-            switch (comboModel_SelectedIndex)
+            // The mode code comes from the item text through modeCodes, not from the list position,
+            // because modesWithoutSampling omits modes 3 and 4: for "数字输入" in that list,
+            // SelectedIndex is 3 but the code is 5.
+            modeCode = modeCodes[text];
+            switch (modeCode)
             {
                 case 0:
                 case 5:
@@ -105,7 +105,7 @@ namespace CustomRTU
             }
         }
 
-        private bool isAliveValue(string text, float min, float max)
+        private bool isValidValue(string text, float min, float max)
         {
             try
             {
@@ -126,34 +126,34 @@ namespace CustomRTU
             // The cached code is the last one set by the change handler, so it always matches the
             // displayed mode. If the user leaves a parameter blank, the optional fields are
             // dropped and the shorter command form is sent.
-            switch (comboModel_SelectedIndex)
+            switch (modeCode)
             {
                 case 0:// 关闭
                 case 5:// 数字输入
                     // Command form is "BBF+IOSET=<pin>,<mode>[,p1[,p2]]" ending in CR LF, e.g. pin
                     // 2 digital output high gives "BBF+IOSET=2,2,1\r\n".
-                    text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, comboModel_SelectedIndex);
+                    text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, modeCode);
                     break;
 
                 case 1:// 输入
                     if (string.IsNullOrEmpty(tbParam1.Text.Trim()))
                     {
-                        text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, comboModel_SelectedIndex);
+                        text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, modeCode);
                     }
                     else
                     {
-                        text = string.Format("BBF+IOSET={0},{1},{2}\r\n", IDX, comboModel_SelectedIndex, tbParam1.Text.Trim());
+                        text = string.Format("BBF+IOSET={0},{1},{2}\r\n", IDX, modeCode, tbParam1.Text.Trim());
                     }
                     break;
 
                 case 2:// 数字输出
                     if (string.IsNullOrEmpty(tbParam1.Text.Trim()))
                     {
-                        text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, comboModel_SelectedIndex);
+                        text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, modeCode);
                     }
                     else
                     {
-                        text = string.Format("BBF+IOSET={0},{1},{2}\r\n", IDX, comboModel_SelectedIndex, tbParam1.Text.Trim());
+                        text = string.Format("BBF+IOSET={0},{1},{2}\r\n", IDX, modeCode, tbParam1.Text.Trim());
                     }
                     break;
 
@@ -164,15 +164,15 @@ namespace CustomRTU
                     // "BBF+IOSET=3,3,,5".
                     if (string.IsNullOrEmpty(tbParam1.Text.Trim()) && string.IsNullOrEmpty(tbParam2.Text.Trim()))
                     {
-                        text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, comboModel_SelectedIndex);
+                        text = string.Format("BBF+IOSET={0},{1}\r\n", IDX, modeCode);
                     }
                     else if (string.IsNullOrEmpty(tbParam2.Text.Trim()))
                     {
-                        text = string.Format("BBF+IOSET={0},{1},{2}\r\n", IDX, comboModel_SelectedIndex, tbParam1.Text.Trim());
+                        text = string.Format("BBF+IOSET={0},{1},{2}\r\n", IDX, modeCode, tbParam1.Text.Trim());
                     }
                     else
                     {
-                        text = string.Format("BBF+IOSET={0},{1},{2},{3}\r\n", IDX, comboModel_SelectedIndex, tbParam1.Text.Trim(), tbParam2.Text.Trim());
+                        text = string.Format("BBF+IOSET={0},{1},{2},{3}\r\n", IDX, modeCode, tbParam1.Text.Trim(), tbParam2.Text.Trim());
                     }
                     break;
             }
