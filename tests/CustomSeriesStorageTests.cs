@@ -28,22 +28,22 @@ namespace Tests
         [Fact]
         public void SerialAndPrinterSettingsAreSavedAndReadBack()
         {
-            Assert.Null(SaveParamters.GetParamtersFormRegedit());
+            Assert.Null(SaveParamters.GetParamtersFromRegedit());
             SaveParamters.WriteToRegedit(new SereiesParameters { chuankouhao = 3, botelv = 115200, databit = 8, stopbit = 1, jiaoyanwei = 2 });
-            SereiesParameters sp = SaveParamters.GetParamtersFormRegedit();
+            SereiesParameters sp = SaveParamters.GetParamtersFromRegedit();
             Assert.Equal(new[] { 3, 115200, 8, 1, 2 }, new[] { sp.chuankouhao, sp.botelv, sp.databit, sp.stopbit, sp.jiaoyanwei });
 
             var types = new[] { eBarCodeType.mmcu_id, eBarCodeType.mimei_id, eBarCodeType.mccid_id, eBarCodeType.bb_id };
-            Assert.Null(SaveParamters.GetBarCodeParamtersFormRegedit(eBarCodeType.bb_id));
+            Assert.Null(SaveParamters.GetBarCodeParamtersFromRegedit(eBarCodeType.bb_id));
             foreach (eBarCodeType t in types)
                 SaveParamters.WriteToRegedit(new BarocdeParamters { driver = "打印机" + t, checkBox_BarcodeWord = true }, t);
             foreach (eBarCodeType t in types)
             {
-                BarocdeParamters bp = SaveParamters.GetBarCodeParamtersFormRegedit(t);
+                BarocdeParamters bp = SaveParamters.GetBarCodeParamtersFromRegedit(t);
                 Assert.Equal("打印机" + t, bp.driver);
                 Assert.True(bp.checkBox_BarcodeWord);
             }
-            Assert.Null(SaveParamters.GetBarCodeParamtersFormRegedit(eBarCodeType.eNone));
+            Assert.Null(SaveParamters.GetBarCodeParamtersFromRegedit(eBarCodeType.eNone));
         }
 
         [Fact]
@@ -52,12 +52,12 @@ namespace Tests
             // The serial file under a printer type's name passes the binder and fails the cast.
             SaveParamters.WriteToRegedit(new SereiesParameters { chuankouhao = 1 });
             File.Copy(Environment.CurrentDirectory + "\\SerialPort", Environment.CurrentDirectory + "\\barcodeparamters_bb_id");
-            Assert.Throws<InvalidCastException>(() => SaveParamters.GetBarCodeParamtersFormRegedit(eBarCodeType.bb_id));
+            Assert.Throws<InvalidCastException>(() => SaveParamters.GetBarCodeParamtersFromRegedit(eBarCodeType.bb_id));
 
             // Any type outside the two parameter classes is refused by the binder.
             using (FileStream fs = File.Create(Environment.CurrentDirectory + "\\SerialPort"))
                 new BinaryFormatter().Serialize(fs, new Version(1, 2));
-            Assert.Throws<SerializationException>(() => SaveParamters.GetParamtersFormRegedit());
+            Assert.Throws<SerializationException>(() => SaveParamters.GetParamtersFromRegedit());
         }
 
         [Fact]

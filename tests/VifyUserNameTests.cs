@@ -22,7 +22,7 @@ namespace Tests
         [Fact]
         public void RegisteredAccountLogsInWithItsNuiAndPasswordOnly()
         {
-            RegisterResult reg = VifyUserName.GetResgister("paraburn", "pw 中文&=");
+            RegisterResult reg = VifyUserName.GetRegister("paraburn", "pw 中文&=");
             Assert.Equal(0, reg.REA);
             Assert.Matches("^[0-9]{16}$", reg.NUI);
 
@@ -73,7 +73,7 @@ namespace Tests
         [Fact]
         public void HistoryIsFilteredByTypeTimeAndCount()
         {
-            SensorHistoryResult res = VifyUserName.GetSensorHostryData(Demo, "1", "2024-05-01 08:30:00", "2024-05-01 12:00:00", "2");
+            SensorHistoryResult res = VifyUserName.GetSensorHistoryData(Demo, "1", "2024-05-01 08:30:00", "2024-05-01 12:00:00", "2");
             Assert.Equal(0, res.REA);
             Assert.Equal(new[] { "2024-05-01 09:00:00", "2024-05-01 10:00:00" }, res.data.Select(x => x.MST));
             Assert.All(res.data, x => Assert.Equal((ushort)1, x.STY));
@@ -92,12 +92,12 @@ namespace Tests
             AccountServiceStub.SetServer("127.0.0.1:" + port);
             try
             {
-                Assert.Null(VifyUserName.GetResgister("paraburn", "12345678"));
+                Assert.Null(VifyUserName.GetRegister("paraburn", "12345678"));
                 Assert.Null(VifyUserName.GetAdminUserList(Demo, DemoPass));
                 Assert.Null(VifyUserName.GetServeraddress(0));
                 Assert.Null(VifyUserName.GetModifyGroupName(Demo, Sensor, DemoPass, "a", "b"));
                 Assert.Null(VifyUserName.DelDeviceId(Demo, Sensor));
-                Assert.Null(VifyUserName.GetSensorHostryData(Demo, "1", "", "", "1"));
+                Assert.Null(VifyUserName.GetSensorHistoryData(Demo, "1", "", "", "1"));
             }
             finally
             {

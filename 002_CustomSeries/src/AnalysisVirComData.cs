@@ -113,15 +113,15 @@ namespace CustomSeries
                 }
 
                 List<string> dataRow = new List<string>();
-                foreach (byte[] pList in this.tmpData.ToArray())
+                foreach (byte[] line in this.tmpData.ToArray())
                 {
-                    if (pList == null || pList.Length < 1)
+                    if (line == null || line.Length < 1)
                     {
                         continue;
                     }
                     // Decoded with the system ANSI code page, so non-ASCII replies depend on the
                     // machine's locale.
-                    dataRow.Add(Encoding.Default.GetString(pList));
+                    dataRow.Add(Encoding.Default.GetString(line));
                 }
 
                 return dataRow.ToArray();

@@ -82,7 +82,7 @@ namespace CustomSeries
         /// </summary>
         public string paramburn;
         public string serialportstatussuccess;
-        public string serialporttatusfial;
+        public string serialportstatusfail;
 
         public string gbMessAcceptArea_wifi = "显示日志";
         public string groupBox_setwifi;
@@ -180,7 +180,7 @@ namespace CustomSeries
             paramburn = "参数烧录成功";
 
             serialportstatussuccess = "指定的串口打开成功!";
-            serialporttatusfial = "指定的串口打开失败!";
+            serialportstatusfail = "指定的串口打开失败!";
 
             gbMessAcceptArea_wifi = "显示日志";
             groupBox_setwifi = "WIFI参数设置";
@@ -283,7 +283,7 @@ namespace CustomSeries
             paramburn = "Param Burn Success";
 
             serialportstatussuccess =  "Open serial port success ";
-            serialporttatusfial = "Open serial port fail";
+            serialportstatusfail = "Open serial port fail";
 
             gbMessAcceptArea_wifi = "show log";
             groupBox_setwifi = "Set WIFI Param";

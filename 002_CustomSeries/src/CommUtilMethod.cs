@@ -8,7 +8,7 @@ namespace CustomSeries
 {
     class CommUtilMethod
     {
-        public const string sername = "SerialPort";
+        public const string serialFileName = "SerialPort";
         public const string ccid_id = "barcodeparamters_ccid_id";
         public const string imei_id = "barcodeparamters_imei_id";
         public const string mcu_id = "barcodeparamters_mcu_id";

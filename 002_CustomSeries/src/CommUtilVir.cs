@@ -29,7 +29,7 @@ namespace CustomSeries
         /// Same prefix as the error template, but with a fourth placeholder, so four arguments are
         /// required.
         /// </summary>
-        public const string AUtoRTURightData = "+RTU_READ:{0},{1},{2},{3}";
+        public const string AutoRTURightData = "+RTU_READ:{0},{1},{2},{3}";
         #endregion
 
     }

@@ -192,7 +192,7 @@ namespace CustomSeries
                     this.IsFinished = false;
                     for (int i = 0; i < PostCommands.Length; i++)
                     {
-                        if ((i == PostCommands.Length - 1))
+                        if (i == PostCommands.Length - 1)
                         {
                             this.IsFinished = true;
                         }

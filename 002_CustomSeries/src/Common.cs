@@ -16,7 +16,7 @@ namespace CustomSeries
     }
 
     /// <summary>
-    /// WMI classes that VifyUserName.GetHarewareInfo selects from.
+    /// WMI classes that VifyUserName.GetHardwareInfo selects from.
     /// </summary>
     public enum HardwareEnum
     {

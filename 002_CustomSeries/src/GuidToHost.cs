@@ -31,7 +31,7 @@ namespace CustomSeries
 
         }
 
-        public static RegisterResult GetResgister(string name,string pass)
+        public static RegisterResult GetRegister(string name,string pass)
         {
             RegisterResult res = null;
             Dictionary<string, string> dic = new Dictionary<string, string>();//服务器端接口
@@ -91,7 +91,7 @@ namespace CustomSeries
             return res;
         }
 
-        public static  SensorHistoryResult GetSensorHostryData(string pui, string sty, string sTime, string eTime, string count)
+        public static  SensorHistoryResult GetSensorHistoryData(string pui, string sty, string sTime, string eTime, string count)
         {
             SensorHistoryResult res = null;
             Dictionary<string, string> dic = new Dictionary<string, string>();//服务器端接口
@@ -158,7 +158,7 @@ namespace CustomSeries
             }
           
         }
-        public static string[] GetHarewareInfo( string propKey)
+        public static string[] GetHardwareInfo( string propKey)
         {
             List<string> strs = new List<string>();
             try

@@ -27,9 +27,9 @@ namespace CustomSeries
         {
             // obj is used only for its type; its contents are ignored and a new instance is
             // returned.
-            DataContractJsonSerializer deseralizer = new DataContractJsonSerializer(obj.GetType());
+            DataContractJsonSerializer deserializer = new DataContractJsonSerializer(obj.GetType());
             MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(jsonString));
-            return deseralizer.ReadObject(memoryStream);
+            return deserializer.ReadObject(memoryStream);
         }
        /// <summary>
        /// 写文件
@@ -65,7 +65,7 @@ namespace CustomSeries
        /// </summary>
        /// <param name="hstr"></param>
        /// <returns></returns>
-        private static byte[] strToToHexByte(string hstr)
+        private static byte[] strToHexByte(string hstr)
         {
             try
             {
@@ -95,7 +95,7 @@ namespace CustomSeries
                 return "";
             if (!File.Exists(file))
                 return "";
-            return System.Text.Encoding.UTF8.GetString(strToToHexByte(File.ReadAllText(file)));
+            return System.Text.Encoding.UTF8.GetString(strToHexByte(File.ReadAllText(file)));
         
         }
     }

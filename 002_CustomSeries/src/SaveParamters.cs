@@ -22,7 +22,7 @@ namespace CustomSeries
 
                 // The file lives in the current working directory, so a changed working directory
                 // reads and writes a different file.
-                CommUtilMethod.SetRegistryData(Environment.CurrentDirectory, CommUtilMethod.sername, arry);
+                CommUtilMethod.SetRegistryData(Environment.CurrentDirectory, CommUtilMethod.serialFileName, arry);
             }
             catch (Exception)
             {
@@ -33,11 +33,11 @@ namespace CustomSeries
         /// 从配置文件中读取串口参数
         /// </summary>
         /// <returns></returns>
-        public static SereiesParameters GetParamtersFormRegedit()
+        public static SereiesParameters GetParamtersFromRegedit()
         {
             // This read has no try, so a damaged file or a disallowed type throws to the caller;
             // only a missing file gives null.
-            byte[] arry = CommUtilMethod.GetRegistryData(Environment.CurrentDirectory, CommUtilMethod.sername);
+            byte[] arry = CommUtilMethod.GetRegistryData(Environment.CurrentDirectory, CommUtilMethod.serialFileName);
             if (arry == null)
                 return null;
 
@@ -84,7 +84,7 @@ namespace CustomSeries
         /// 从配置文件中读取条码打印机参数
         /// </summary>
         /// <returns></returns>
-        public static BarocdeParamters GetBarCodeParamtersFormRegedit(eBarCodeType eType)
+        public static BarocdeParamters GetBarCodeParamtersFromRegedit(eBarCodeType eType)
         {
             byte[] arry = null;
             // An eType outside these cases leaves arry null, so the method returns null just as

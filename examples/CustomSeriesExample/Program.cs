@@ -12,7 +12,7 @@ namespace CustomSeriesExample
             string name = args.Length > 0 ? args[0] : "paraburn";
             string pass = args.Length > 1 ? args[1] : "12345678";
 
-            RegisterResult reg = VifyUserName.GetResgister(name, pass);
+            RegisterResult reg = VifyUserName.GetRegister(name, pass);
             if (reg == null)
             {
                 Console.WriteLine("Register: no answer from the account service");

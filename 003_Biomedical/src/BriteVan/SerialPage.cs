@@ -83,7 +83,7 @@ namespace BriteVan
         /// </summary>
         public void UpdateComboBox(int type)
         {
-            string[] names = CustomSeries.VifyUserName.GetHarewareInfo("Name");
+            string[] names = CustomSeries.VifyUserName.GetHardwareInfo("Name");
             if (InvokeRequired)
             {
                 Invoke(new Action<int, string[]>(SetComboxCom), type, names);

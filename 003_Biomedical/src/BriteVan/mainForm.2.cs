@@ -712,7 +712,7 @@ namespace BriteVan
                     this.buttonOpen.Text = language.buttonClose;
                     return;
                 }
-                MessageBox.Show(language.serialporttatusfial);
+                MessageBox.Show(language.serialportstatusfail);
                 return;
             }
             else

@@ -192,7 +192,7 @@ namespace BriteVan
                 {
                     string deviceBBPwd = tbDeviceBBPwd.Text.Trim();
                     if (string.IsNullOrEmpty(deviceBBPwd)) tbDeviceBBPwd.Text = "12345678";
-                    CustomSeries.RegisterResult result = CustomSeries.VifyUserName.GetResgister("paraburn", tbDeviceBBPwd.Text);
+                    CustomSeries.RegisterResult result = CustomSeries.VifyUserName.GetRegister("paraburn", tbDeviceBBPwd.Text);
                     // A null result or a non-zero REA aborts the click before any command is
                     // built, so the serial port sees nothing.
                     if (result == null || result.REA != 0)
@@ -371,7 +371,7 @@ namespace BriteVan
                     }
                     else
                     {
-                        MessageBox.Show(language.serialporttatusfial);
+                        MessageBox.Show(language.serialportstatusfail);
                     }
 
                 }

@@ -57,7 +57,7 @@ namespace BriteVan
                     string Password= tbBasicsAccountBBPassword_wifi.Text.Trim();
                     if (string.IsNullOrEmpty(Password))
                         tbBasicsAccountBBPassword_wifi.Text = "12345678";
-                    RegisterResult result = VifyUserName.GetResgister("paraburn", tbBasicsAccountBBPassword_wifi.Text);
+                    RegisterResult result = VifyUserName.GetRegister("paraburn", tbBasicsAccountBBPassword_wifi.Text);
                     if(result==null || result.REA != 0)
                     {
                         MessageBox.Show("自动申请BB号失败");
@@ -156,7 +156,7 @@ namespace BriteVan
                     }
                     else
                     {
-                        MessageBox.Show(language.serialporttatusfial);
+                        MessageBox.Show(language.serialportstatusfail);
                     }
                 }
                 else

@@ -56,7 +56,7 @@ namespace BriteVan
                     }
                     else
                     {
-                        MessageBox.Show(language.serialporttatusfial);
+                        MessageBox.Show(language.serialportstatusfail);
 
                     }
 
@@ -142,7 +142,7 @@ namespace BriteVan
                     // default also stays in the box and is saved with the settings below.
                     if (string.IsNullOrEmpty(PWD))
                         tbDeviceBBPwd_lan.Text = "12345678";
-                    var result = VifyUserName.GetResgister("paraburn", tbDeviceBBPwd_lan.Text);
+                    var result = VifyUserName.GetRegister("paraburn", tbDeviceBBPwd_lan.Text);
                     // A null result or a nonzero REA is treated as failure. The whole start is
                     // aborted, and no settings are saved.
                     if (result == null || result.REA != 0)

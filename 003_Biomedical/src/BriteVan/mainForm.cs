@@ -293,7 +293,7 @@ namespace BriteVan
                 {
                     //自动更新串口，去掉COM1
                     case 0: //自动扫描
-                        string[] p1 = CustomSeries.VifyUserName.GetHarewareInfo("Name");
+                        string[] p1 = CustomSeries.VifyUserName.GetHardwareInfo("Name");
                         if (p1 != null)
                         {
                             foreach (string temp in p1)
@@ -311,7 +311,7 @@ namespace BriteVan
                         // rescans with type 0, so a port whose description has changed is matched
                         // again.
                         InitComBoxCom("", "", 2);
-                        string[] p2 = CustomSeries.VifyUserName.GetHarewareInfo("Name");
+                        string[] p2 = CustomSeries.VifyUserName.GetHardwareInfo("Name");
                         if (p2 != null)
                         {
                             foreach (string temp in p2)
