@@ -127,17 +127,17 @@ namespace Tests
             Assert.Null(keys.read("k"));
             Assert.Throws<KeyNotFoundException>(() => keys.add("k", new byte[1]));
             keys.add("k", new List<byte[]>());
-            Assert.False(keys.isHaveLineData("k"));
+            Assert.False(keys.isHaveOfflineData("k"));
             for (int i = 0; i < 600; i++)
                 keys.add("k", new[] { (byte)i });
             Assert.Equal(500, keys.read("k").Count);
-            Assert.True(keys.findKey("k") && keys.isHaveLineData("k"));
+            Assert.True(keys.findKey("k") && keys.isHaveOfflineData("k"));
             keys.Delete("k");
             Assert.False(keys.findKey("k"));
 
             for (byte i = 0; i < 6; i++)
-                keys.addd10Record("k", new[] { i });
-            Assert.Equal(new byte[] { 2, 3, 4, 5 }, keys.dictKeys10Record["k"].ConvertAll(b => b[0]));
+                keys.addRecentRecord("k", new[] { i });
+            Assert.Equal(new byte[] { 2, 3, 4, 5 }, keys.dictKeysRecentRecord["k"].ConvertAll(b => b[0]));
         }
 
         [Fact]

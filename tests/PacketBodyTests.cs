@@ -110,7 +110,7 @@ namespace Tests
             var bt = Trip(new CaltaVioBingdingTempActId { FUI = A, FUIP = "ab", SUIC = 2, SUI = B, SUIP = "xyz" });
             Assert.Equal(A + " ab 2 " + B + " xyz", bt.FUI + " " + bt.FUIP + " " + bt.SUIC + " " + bt.SUI + " " + bt.SUIP);
             var si = new CaltaVioSetSensorInfo { STY = 7, age = 30, NN = "昵称", name = "名", ADD = "地址", email = "a@b", HP = 9 };
-            si.setLoaction("01020304");
+            si.setLocation("01020304");
             si = Trip(si);
             Assert.Equal("01020304 昵称 名 13900000000 a@b 地址 9", si.getLocation() + " " + si.NN + " " + si.name + " " + si.TEL + " " + si.email + " " + si.ADD + " " + si.HP);
         }

@@ -58,16 +58,16 @@ namespace Biomedical
             List<byte> list = new List<byte>();
             // REA and SPA go through the same CallBackForm helpers in both directions, so their
             // byte order is whatever those helpers use.
-            byte[] list1 = CallBackForm.intToBytes2(REA);
-            list.Add(list1[0]);
-            list.Add(list1[1]);
+            byte[] REAbyte = CallBackForm.intToBytes2(REA);
+            list.Add(REAbyte[0]);
+            list.Add(REAbyte[1]);
             list.Add(NVT);
             list.Add(NV[0]);
             list.Add(NV[1]);
             list.Add(NV[2]);
-            byte[] list2 = CallBackForm.intToBytes2(SPA);
-            list.Add(list2[0]);
-            list.Add(list2[1]);
+            byte[] SPAbyte = CallBackForm.intToBytes2(SPA);
+            list.Add(SPAbyte[0]);
+            list.Add(SPAbyte[1]);
             return list.ToArray();
         }
     }
@@ -147,9 +147,9 @@ namespace Biomedical
         public byte[] getAnalyzeMessagePackage()
         {
             List<byte> list = new List<byte>();
-            byte[] list1 = CallBackForm.intToBytes2(RAE);
-            list.Add(list1[0]);
-            list.Add(list1[1]);
+            byte[] RAEbyte = CallBackForm.intToBytes2(RAE);
+            list.Add(RAEbyte[0]);
+            list.Add(RAEbyte[1]);
             // Reads exactly 15 bytes; a CT shorter than 15 throws here.
             for (int i = 0; i < 15; ++i)
             {
@@ -216,22 +216,22 @@ namespace Biomedical
                 list.Add(SUIbyte[i]);
             }
 
-            byte[] SUBWbyte =encoding.GetBytes(PASS);
+            byte[] PASSbyte =encoding.GetBytes(PASS);
             // Lengths over 255 bytes wrap in the cast and the length byte no longer matches the
             // bytes that follow.
-            PSL = (byte)SUBWbyte.Length;
+            PSL = (byte)PASSbyte.Length;
             list.Add(PSL);
-            for (int i = 0; i < SUBWbyte.Length; ++i)
+            for (int i = 0; i < PASSbyte.Length; ++i)
             {
-                list.Add(SUBWbyte[i]);
+                list.Add(PASSbyte[i]);
             }
 
-            byte [] SUICbyte = Encoding.UTF8.GetBytes(NA);
-            NL = (byte)SUICbyte.Length;
+            byte [] NAbyte = Encoding.UTF8.GetBytes(NA);
+            NL = (byte)NAbyte.Length;
             list.Add(NL);
-            for (int i = 0; i < SUICbyte.Length; ++i)
+            for (int i = 0; i < NAbyte.Length; ++i)
             {
-                list.Add(SUICbyte[i]);
+                list.Add(NAbyte[i]);
             }
             return list.ToArray();
         }
@@ -501,7 +501,7 @@ namespace Biomedical
                 RAE = pack[16];
                 STY = CallBackForm.byteToUInt16(new byte[] { pack[17], pack[18] });
                 LUI = coding.GetString(pack, 19, 16);
-                SI = CallBackForm.byteToUInt32(new byte[] { pack[35], pack[36], pack[37], pack[38] }); ;
+                SI = CallBackForm.byteToUInt32(new byte[] { pack[35], pack[36], pack[37], pack[38] });
                 return true;
             }
             catch (Exception)
@@ -591,7 +591,7 @@ namespace Biomedical
         /// Expects pairs of decimal digits, at most four pairs; an odd length or a fifth pair
         /// throws, e.g. "01020304" gives 1, 2, 3, 4.
         /// </summary>
-        public void setLoaction(string str)
+        public void setLocation(string str)
         {
             for (int i = 0; i < str.Length; i += 2)
             {
@@ -601,17 +601,17 @@ namespace Biomedical
         }
 
         /// <summary>
-        /// Inverse of setLoaction for values under 100; larger bytes print three digits and no
+        /// Inverse of setLocation for values under 100; larger bytes print three digits and no
         /// longer split back into pairs.
         /// </summary>
         public string getLocation()
         {
-            string location1 = "";
+            string text = "";
             foreach (byte i in location)
             {
-                location1 += string.Format("{0:00}", i);
+                text += string.Format("{0:00}", i);
             }
-            return location1;
+            return text;
         }
 
         public byte[] getAnalyzeMessagePackage()

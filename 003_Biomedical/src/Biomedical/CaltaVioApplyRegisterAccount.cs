@@ -34,9 +34,9 @@ namespace Biomedical
                 // Layout is a length byte, that many UTF-8 password bytes, then a length byte and
                 // the name bytes. For example, a 3-byte password puts the name length at index 4
                 // and the name from index 5.
-                PSL = (byte)pack[0];
+                PSL = pack[0];
                 PSW = Encoding.UTF8.GetString(pack, 1, PSL);
-                NL = (byte)pack[PSL + 1];
+                NL = pack[PSL + 1];
                 NA = Encoding.UTF8.GetString(pack, PSL + 2, NL);
                 return true;
             }
@@ -63,12 +63,12 @@ namespace Biomedical
             {
                 list.Add(psw[i]);
             }
-            byte[] nnaa = Encoding.UTF8.GetBytes(NA);
-            NL = (byte)nnaa.Length;
+            byte[] na = Encoding.UTF8.GetBytes(NA);
+            NL = (byte)na.Length;
             list.Add(NL);
-            for (int i = 0; i < nnaa.Length; i++)
+            for (int i = 0; i < na.Length; i++)
             {
-                list.Add(nnaa[i]);
+                list.Add(na[i]);
             }
 
             return list.ToArray();

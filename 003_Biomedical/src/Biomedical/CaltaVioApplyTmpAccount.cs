@@ -31,9 +31,9 @@ namespace Biomedical
                 // This is the same layout as the register request, shifted by a two-byte ET
                 // prefix. The password length is at index 2, and the name length is at PSL+3.
                 ET = CallBackForm.byteToUInt16(new byte[] { pack[0], pack[1] });
-                PSL = (byte)pack[2];
+                PSL = pack[2];
                 PSW = Encoding.UTF8.GetString(pack, 3, PSL);
-                NL = (byte)pack[PSL + 3];
+                NL = pack[PSL + 3];
                 NA = Encoding.UTF8.GetString(pack, PSL + 4, NL);
                 return true;
             }
@@ -49,9 +49,9 @@ namespace Biomedical
             List<byte> list = new List<byte>();
             // Writing must mirror reading, so ET goes first, then each string with a byte length
             // prefix.
-            byte[] AHP = CallBackForm.intToBytes2(ET);
-            list.Add(AHP[0]);
-            list.Add(AHP[1]);
+            byte[] ETbyte = CallBackForm.intToBytes2(ET);
+            list.Add(ETbyte[0]);
+            list.Add(ETbyte[1]);
             byte[] psw = Encoding.UTF8.GetBytes(PSW);
             PSL = (byte)psw.Length;
             list.Add(PSL);
@@ -59,12 +59,12 @@ namespace Biomedical
             {
                 list.Add(psw[i]);
             }
-            byte[] nnaa = Encoding.UTF8.GetBytes(NA);
-            NL = (byte)nnaa.Length;
+            byte[] na = Encoding.UTF8.GetBytes(NA);
+            NL = (byte)na.Length;
             list.Add(NL);
-            for (int i = 0; i < nnaa.Length; i++)
+            for (int i = 0; i < na.Length; i++)
             {
-                list.Add(nnaa[i]);
+                list.Add(na[i]);
             }
 
             return list.ToArray();

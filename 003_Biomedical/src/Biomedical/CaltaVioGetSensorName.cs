@@ -26,7 +26,7 @@ namespace Biomedical
                 // The layout is a 16-byte ASCII SUI, a name length at 16, and the UTF-8 name from
                 // 17.
                 SUI = ascii.GetString(pack, 0, 16);
-                NL = (byte)pack[16];
+                NL = pack[16];
                 if (NL > 0)
                 {
                     NA = Encoding.UTF8.GetString(pack, 17, NL);

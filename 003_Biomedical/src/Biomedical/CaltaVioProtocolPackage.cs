@@ -45,7 +45,7 @@ namespace Biomedical
             key = k;
             if (PET == 0x01 && key != null)
             {
-                if (PO != 0x0A)
+                if (PO != ProtocolOperator.OpLogin)
                 {
                     if (PD.Length > 0)
                     {
@@ -81,9 +81,8 @@ namespace Biomedical
                     }
                     byte[] listl = new byte[l - 2];
                     Array.Copy(pack, n, listl, 0, listl.Length);
-                    ushort strl = CallBackForm.CRC16(listl, listl.Length);
-                    string strp = CallBackForm.getByteToHexString(listl);
-                    if (pack[n + l - 2] == 0x3C && pack[n + l - 1] == 0x2D && strl == 0)
+                    ushort crc = CallBackForm.CRC16(listl, listl.Length);
+                    if (pack[n + l - 2] == 0x3C && pack[n + l - 1] == 0x2D && crc == 0)
                     {
                         PB = pack[n];
                         PET = pack[n + 1];
@@ -93,7 +92,7 @@ namespace Biomedical
                         {
                             tmpui[i] = pack[i + n + 4];
                         }
-                        PUI = encoding.GetString(tmpui).ToString();
+                        PUI = encoding.GetString(tmpui);
                         PO = pack[n + 20];
                         PP = pack[n + 21];
                         PR = CallBackForm.byteToUInt16(new byte[] { pack[n + 22], pack[n + 23] });
@@ -188,7 +187,6 @@ namespace Biomedical
             c[i++] = bytePC[0];
             c[i++] = PE[0];
             c[i++] = PE[1];
-            string bp = CallBackForm.getByteToHexString(c);
             return c;
         }
     }

@@ -40,21 +40,21 @@ namespace Biomedical
                 // length-prefixed UTF-8 strings. With NL=2 and PML=3, GL is at 22+2+3=27 and GN
                 // starts at 28.
                 DID = asciiEncoding.GetString(pack, 0, 16);
-                REA = CallBackForm.byteToUInt16(new byte[] { (byte)pack[16], (byte)pack[17] });
-                HP = CallBackForm.byteToUInt16(new byte[] { (byte)pack[18], (byte)pack[19] });
+                REA = CallBackForm.byteToUInt16(new byte[] { pack[16], pack[17] });
+                HP = CallBackForm.byteToUInt16(new byte[] { pack[18], pack[19] });
 
-                NL = (byte)pack[20];
+                NL = pack[20];
                 // Zero-length fields keep their prior values instead of being reset to empty.
                 if (NL > 0)
                 {
                     NA = Encoding.UTF8.GetString(pack, 21, NL);
                 }
-                PML = (byte)pack[21 + NL];
+                PML = pack[21 + NL];
                 if (PML > 0)
                 {
                     PM = Encoding.UTF8.GetString(pack, 22 + NL, PML);
                 }
-                GL = (byte)pack[22 + NL + PML];
+                GL = pack[22 + NL + PML];
                 if (GL > 0)
                 {
                     GN = Encoding.UTF8.GetString(pack, 23 + NL + PML, GL);
@@ -75,10 +75,10 @@ namespace Biomedical
             ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             // DID is written unpadded, so it must encode to 16 ASCII bytes for the reader's fixed
             // offsets to hold.
-            byte[] ids = asciiEncoding.GetBytes(DID);
-            for (int i = 0; i < ids.Length; i++)
+            byte[] DIDbyte = asciiEncoding.GetBytes(DID);
+            for (int i = 0; i < DIDbyte.Length; i++)
             {
-                list.Add(ids[i]);
+                list.Add(DIDbyte[i]);
             }
 
             byte[] REA1 = CallBackForm.intToBytes2(REA);
@@ -89,25 +89,25 @@ namespace Biomedical
             list.Add(HP1[0]);
             list.Add(HP1[1]);
 
-            byte[] PN = Encoding.UTF8.GetBytes(NA);
-            NL = (byte)PN.Length;
+            byte[] NAbyte = Encoding.UTF8.GetBytes(NA);
+            NL = (byte)NAbyte.Length;
             list.Add(NL);
-            for (int i = 0; i < PN.Length; i++)
+            for (int i = 0; i < NAbyte.Length; i++)
             {
-                list.Add(PN[i]);
+                list.Add(NAbyte[i]);
             }
-            byte[] ppi = Encoding.UTF8.GetBytes(PM);
-            PML = (byte)ppi.Length;
+            byte[] PMbyte = Encoding.UTF8.GetBytes(PM);
+            PML = (byte)PMbyte.Length;
             list.Add(PML);
-            for (int i = 0; i < ppi.Length; i++)
+            for (int i = 0; i < PMbyte.Length; i++)
             {
-                list.Add(ppi[i]);
+                list.Add(PMbyte[i]);
             }
 
-            byte[] g = Encoding.UTF8.GetBytes(GN);
+            byte[] GNbyte = Encoding.UTF8.GetBytes(GN);
             // Unlike NL and PML, GL is not updated here. Only the written length byte reflects GN.
-            list.Add((byte)g.Length);
-            foreach (byte b in g)
+            list.Add((byte)GNbyte.Length);
+            foreach (byte b in GNbyte)
             {
                 list.Add(b);
             }

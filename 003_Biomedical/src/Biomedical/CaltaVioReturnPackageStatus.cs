@@ -21,7 +21,7 @@ namespace Biomedical
         {
             try
             {
-                REA = CallBackForm.byteToUInt16(new byte[] { (byte)pack[0], (byte)pack[1] });
+                REA = CallBackForm.byteToUInt16(new byte[] { pack[0], pack[1] });
                 return true;
             }
             catch (Exception ex)

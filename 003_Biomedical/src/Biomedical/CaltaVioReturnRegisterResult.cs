@@ -40,9 +40,9 @@ namespace Biomedical
         public byte[] getAnalyzeMessagePackage()
         {
             List<byte> list = new List<byte>();
-            byte[] REA = CallBackForm.intToBytes2(RAE);
-            list.Add(REA[0]);
-            list.Add(REA[1]);
+            byte[] RAEbyte = CallBackForm.intToBytes2(RAE);
+            list.Add(RAEbyte[0]);
+            list.Add(RAEbyte[1]);
             // Exactly 16 bytes are copied, so NUI must encode to at least 16 ASCII bytes, or the
             // indexer throws. Any extra characters are dropped.
             byte[] NUIID = Encoding.ASCII.GetBytes(NUI);
@@ -71,7 +71,7 @@ namespace Biomedical
         {
             try
             {
-                REA = (byte)pack[0];
+                REA = pack[0];
                 return true;
             }
             catch

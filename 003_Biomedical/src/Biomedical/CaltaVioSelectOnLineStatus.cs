@@ -23,13 +23,13 @@ namespace Biomedical
                 ASCIIEncoding ascii = new ASCIIEncoding();
                 // The body is a count byte followed by FC fixed 16-byte ASCII IDs. Entry a starts
                 // at a*16+1, so two IDs need 33 bytes.
-                FC = (byte)pack[0];
+                FC = pack[0];
                 for (int a = 0; a < FC; a++)
                 {
                     byte[] buff = new byte[16];
                     for (int i = 0; i < 16; i++)
                     {
-                        buff[i] = (byte)pack[a*16 + i + 1];
+                        buff[i] = pack[a*16 + i + 1];
                     }
                     // FL is appended to, never cleared here, so parsing twice into one instance
                     // accumulates entries.

@@ -28,19 +28,19 @@ namespace Biomedical
 
                 // After the two-byte REA, all remaining bytes are taken as the DID with no length
                 // prefix. A 2-byte packet yields an empty DID, and one shorter than 2 fails.
-                REA = CallBackForm.byteToUInt16(new byte[] { (byte)pack[0], (byte)pack[1] });
+                REA = CallBackForm.byteToUInt16(new byte[] { pack[0], pack[1] });
 
-                byte[] b = new byte[pack.Length - 2];
+                byte[] DIDbyte = new byte[pack.Length - 2];
 
-                for (int a = 0; a < b.Length; a++)
+                for (int i = 0; i < DIDbyte.Length; i++)
 
                 {
 
-                    b[a] = (byte)pack[a + 2];
+                    DIDbyte[i] = pack[i + 2];
 
                 }
 
-                DID = Encoding.UTF8.GetString(b);
+                DID = Encoding.UTF8.GetString(DIDbyte);
 
                 return true;
 
@@ -63,29 +63,29 @@ namespace Biomedical
 
         {
 
-            List<byte> a = new List<byte>();
-            byte[] b = CallBackForm.intToBytes2(REA);
-            for (int i = 0; i < b.Length; i++)
+            List<byte> list = new List<byte>();
+            byte[] REAbyte = CallBackForm.intToBytes2(REA);
+            for (int i = 0; i < REAbyte.Length; i++)
 
             {
 
-                a.Add(b[i]);
+                list.Add(REAbyte[i]);
 
             }
 
             // Nothing follows the DID, so this must be the last field in the frame.
-            byte[] c = Encoding.UTF8.GetBytes(DID);
+            byte[] DIDbyte = Encoding.UTF8.GetBytes(DID);
 
-            for (int i = 0; i < c.Length; i++)
+            for (int i = 0; i < DIDbyte.Length; i++)
 
             {
 
-                a.Add(c[i]);
+                list.Add(DIDbyte[i]);
 
             }
 
 
-            return a.ToArray();
+            return list.ToArray();
 
         }
 

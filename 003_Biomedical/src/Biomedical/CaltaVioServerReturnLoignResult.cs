@@ -20,17 +20,17 @@ namespace Biomedical
         {
             try
             {
-                REA = CallBackForm.byteToUInt16(new byte[] { (byte)pack[0], (byte)pack[1] });
+                REA = CallBackForm.byteToUInt16(new byte[] { pack[0], pack[1] });
                 for (int i = 0; i < 16; i++)
                 {
-                    KEY[i] = (byte)(pack[i + 2]);
+                    KEY[i] = pack[i + 2];
                 }
-                byte[] strbs = new byte[pack.Length - 18];
-                for (int i = 0; i < strbs.Length; i++)
+                byte[] bytesNAME = new byte[pack.Length - 18];
+                for (int i = 0; i < bytesNAME.Length; i++)
                 {
-                    strbs[i] = pack[i + 18];
+                    bytesNAME[i] = pack[i + 18];
                 }
-                this.NAME = Encoding.UTF8.GetString(strbs);
+                this.NAME = Encoding.UTF8.GetString(bytesNAME);
                 return true;
             }
             catch (Exception ex)
@@ -51,10 +51,10 @@ namespace Biomedical
             {
                 byteList.Add(item);
             }
-            byte[] bytesCN = Encoding.UTF8.GetBytes(NAME);
-            for (int i = 0; i < bytesCN.Length; i++)
+            byte[] bytesNAME = Encoding.UTF8.GetBytes(NAME);
+            for (int i = 0; i < bytesNAME.Length; i++)
             {
-                byteList.Add(bytesCN[i]);
+                byteList.Add(bytesNAME[i]);
             }
             return byteList.ToArray();
         }

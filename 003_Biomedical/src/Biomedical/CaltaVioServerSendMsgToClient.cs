@@ -34,12 +34,12 @@ namespace Biomedical
             try
             {
                 SMUI = encoding.GetString(pack, 0, 16);
-                TMN = (byte)pack[16];
-                CMN = (byte)pack[17];
+                TMN = pack[16];
+                CMN = pack[17];
                 MST = BitConverter.ToInt64(pack, 18);
-                ML = (byte)pack[26];
+                ML = pack[26];
                 MES = Encoding.UTF8.GetString(pack, 27, ML);
-                FTY = (byte)pack[27 + ML];
+                FTY = pack[27 + ML];
                 return true;
             }
             catch (Exception)
@@ -62,19 +62,19 @@ namespace Biomedical
             {
                 listSend[i++] = item;
             }
-            listSend[i++] = (byte)TMN;
-            listSend[i++] = (byte)CMN;
+            listSend[i++] = TMN;
+            listSend[i++] = CMN;
             byte[] mstArray = BitConverter.GetBytes(MST);
             foreach (byte item in mstArray)
             {
                 listSend[i++] = item;
             }
-            listSend[i++] = (byte)ML;
+            listSend[i++] = ML;
             foreach (byte item in mesBytes)
             {
                 listSend[i++] = item;
             }
-            listSend[i++] = (byte)FTY;
+            listSend[i++] = FTY;
             return listSend;
         }
     }

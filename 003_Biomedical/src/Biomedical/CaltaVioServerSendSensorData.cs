@@ -33,14 +33,14 @@ namespace Biomedical
             {
                 SUI = encoding.GetString(pack, 0, 16);
                 MST = BitConverter.ToInt64(pack, 16);
-                STY = CallBackForm.byteToUInt16(new byte[] { (byte)pack[24], (byte)pack[25] });
-                SDL = (byte)pack[26];
+                STY = CallBackForm.byteToUInt16(new byte[] { pack[24], pack[25] });
+                SDL = pack[26];
                 SD = new byte[SDL];
                 for (int i = 0; i < SDL; i++)
                 {
-                    SD[i] = (byte)pack[27 + i];
+                    SD[i] = pack[27 + i];
                 }
-                FTY = (byte)pack[27 + SDL];
+                FTY = pack[27 + SDL];
                 return true;
             }
             catch (Exception ex)
@@ -66,8 +66,8 @@ namespace Biomedical
             {
                 listSend[i++] = item;
             }
-            byte[] staArray = CallBackForm.intToBytes2(STY);
-            foreach (byte item in staArray)
+            byte[] styArray = CallBackForm.intToBytes2(STY);
+            foreach (byte item in styArray)
             {
                 listSend[i++] = item;
             }

@@ -6,37 +6,37 @@ namespace Biomedical
     {
         private System.Threading.ReaderWriterLockSlim cacheLock;
         Dictionary<string, List<byte[]>> dictKeys;
-        public Dictionary<string, List<byte[]>> dictKeys10Record;
+        public Dictionary<string, List<byte[]>> dictKeysRecentRecord;
 
         public CaltaVioSynListKey()
         {
             cacheLock = new System.Threading.ReaderWriterLockSlim();
             dictKeys = new Dictionary<string, List<byte[]>>();
-            dictKeys10Record = new Dictionary<string, List<byte[]>>();
+            dictKeysRecentRecord = new Dictionary<string, List<byte[]>>();
         }
 
         /// <summary>
         /// 追加最近的记录，每个ID最多保留4条
         /// </summary>
-        public void addd10Record(string key, byte[] bytes)
+        public void addRecentRecord(string key, byte[] bytes)
         {
             cacheLock.EnterWriteLock();
             try
             {
-                if (dictKeys10Record.ContainsKey(key))
+                if (dictKeysRecentRecord.ContainsKey(key))
                 {
                     //已有此ID时先去掉最早的一条再追加
-                    if (dictKeys10Record[key].Count > 3)
+                    if (dictKeysRecentRecord[key].Count > 3)
                     {
-                        dictKeys10Record[key].RemoveAt(0);
+                        dictKeysRecentRecord[key].RemoveAt(0);
                     }
-                    dictKeys10Record[key].Add(bytes);
+                    dictKeysRecentRecord[key].Add(bytes);
                 }
                 else
                 {
                     List<byte[]> list = new List<byte[]>();
                     list.Add(bytes);
-                    dictKeys10Record.Add(key, list);
+                    dictKeysRecentRecord.Add(key, list);
                 }
             }
             finally
@@ -118,7 +118,7 @@ namespace Biomedical
         /// <summary>
         /// 检查是否存在离线数据
         /// </summary>
-        public bool isHaveLineData(string key)
+        public bool isHaveOfflineData(string key)
         {
             cacheLock.EnterReadLock();
             try

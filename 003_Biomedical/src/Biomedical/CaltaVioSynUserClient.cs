@@ -417,7 +417,7 @@ namespace Biomedical
         /// <param name="key"></param>
         /// <param name="tui"></param>
         /// <returns></returns>
-        public List<string> getChetRecord(string key, string tui)
+        public List<string> getChatRecord(string key, string tui)
         {
             cacheLock.EnterReadLock();
             try

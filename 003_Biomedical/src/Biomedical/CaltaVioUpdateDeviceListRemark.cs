@@ -25,7 +25,7 @@ namespace Biomedical
                 // The device ID is a fixed 16 ASCII bytes, the name length is at 16, and the UTF-8
                 // name starts at 17.
                 DID = ascii.GetString(pack, 0, 16);
-                NL = (byte)pack[16];
+                NL = pack[16];
                 if (NL > 0)
                 {
                     NA = Encoding.UTF8.GetString(pack, 17, NL);

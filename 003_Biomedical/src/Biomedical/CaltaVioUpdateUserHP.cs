@@ -18,7 +18,7 @@ namespace Biomedical
             {
                 // The body is just the two HP bytes, so a packet shorter than 2 bytes fails and
                 // returns false.
-                HP = CallBackForm.byteToUInt16(new byte[] { (byte)pack[0], (byte)pack[1] });
+                HP = CallBackForm.byteToUInt16(new byte[] { pack[0], pack[1] });
                 return true;
             }
             catch (Exception)

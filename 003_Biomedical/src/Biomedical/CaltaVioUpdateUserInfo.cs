@@ -27,15 +27,15 @@ namespace Biomedical
             {
                 // The layout is two HP bytes, then the name length at 2, then the name, then the
                 // PM length at 3+NL, then PM. With NL=4, PML sits at index 7 and PM starts at 8.
-                HP = CallBackForm.byteToUInt16(new byte[] { (byte)pack[0], (byte)pack[1] });
+                HP = CallBackForm.byteToUInt16(new byte[] { pack[0], pack[1] });
 
-                NL = (byte)pack[2];
+                NL = pack[2];
                 // A zero length leaves the previous NA value untouched rather than clearing it.
                 if (NL > 0)
                 {
                     NA = Encoding.UTF8.GetString(pack, 3, NL);
                 }
-                PML = (byte)pack[3 + NL];
+                PML = pack[3 + NL];
                 if (PML > 0)
                 {
                     PM = Encoding.UTF8.GetString(pack, 4 + NL, PML);

@@ -202,7 +202,7 @@ namespace Biomedical
             for (int i = start; i < start + length; i++)
             {
                 res <<= 8;
-                temp = b[i] & (int)mask;
+                temp = b[i] & mask;
                 res |= temp;
             }
             return res;
@@ -213,8 +213,6 @@ namespace Biomedical
         /// <returns></returns>
         public static byte[] GenerateCheckCode()
         {
-            string str = string.Empty;
-            string checktext = string.Empty;
             byte[] kdata = new byte[16];
             using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
             {
@@ -353,9 +351,8 @@ namespace Biomedical
             pck.PUI = uid;
             pck.PD = apl.getAnalyzeMessagePackage();
             pck.PDL = (ushort)pck.PD.Length;
-            pck.PO = 10;
-            byte[] bt = pck.getAnalyzeMessagePackage();
-            return bt;
+            pck.PO = ProtocolOperator.OpLogin;
+            return pck.getAnalyzeMessagePackage();
         }
         /// <summary>
         /// 发往网络为了获取该用户所拥有设备的最新状态列表
@@ -366,7 +363,7 @@ namespace Biomedical
         {
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PUI = pui;
-            pck.PO = 15;
+            pck.PO = ProtocolOperator.OpGetDeviceList;
             return pck.getAnalyzeMessagePackage();
         }
         /// <summary>
@@ -377,7 +374,7 @@ namespace Biomedical
         {
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PUI = userid;
-            pck.PO = 63;
+            pck.PO = ProtocolOperator.OpSaveDeviceIdInfo;
             return pck.getAnalyzeMessagePackage();
         }
         /// <summary>
@@ -389,15 +386,15 @@ namespace Biomedical
         {
             List<byte[]> data = new List<byte[]>();
             int length = list.Count;
-            int x = length / 13;
-            int c2 = length % 13;
+            int fullChunks = length / 13;
+            int lastCount = length % 13;
             for (int v = 0; v * 13 < length; v++)
             {
                 CaltaVioSelectOnLineStatus sta = new CaltaVioSelectOnLineStatus();
                 int count = 13;
-                if (v == x)
+                if (v == fullChunks)
                 {
-                    count = c2;
+                    count = lastCount;
                 }
                 for (int z = 0; z < count; z++)
                 {
@@ -406,7 +403,7 @@ namespace Biomedical
                 sta.FC = (byte)sta.FL.Count;
                 CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
                 pck.PUI = pui;
-                pck.PO = 28;
+                pck.PO = ProtocolOperator.OpDeviceOnLine;
                 pck.PD = sta.getAnalyzeMessagePackage();
                 pck.PDL = (ushort)pck.PD.Length;
                 data.Add(pck.getAnalyzeMessagePackage());
@@ -436,7 +433,7 @@ namespace Biomedical
             s.SDL = (byte)s.SD.Length;
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PUI = pui;
-            pck.PO = 45;
+            pck.PO = ProtocolOperator.OpAcceptSensorData;
             pck.PD = s.getAnalyzeMessagePackage();
             pck.PDL = (ushort)pck.PD.Length;
             return pck.getAnalyzeMessagePackage();
@@ -454,7 +451,7 @@ namespace Biomedical
             sv.NYP = 1;
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PUI = pui;
-            pck.PO = 23;
+            pck.PO = ProtocolOperator.OpAddFriend;
             pck.PD = sv.getAnalyzeMessagePackage();
             return pck.getAnalyzeMessagePackage();
         }
@@ -475,7 +472,7 @@ namespace Biomedical
             sv.NA = name;
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PUI = pui;
-            pck.PO = 23;
+            pck.PO = ProtocolOperator.OpAddFriend;
             pck.PD = sv.getAnalyzeMessagePackage();
             return pck.getAnalyzeMessagePackage();
         }
@@ -491,7 +488,7 @@ namespace Biomedical
             pck.PUI = pui;
             pck.PD = sp.getAnalyzeMessagePackage();
             pck.PDL = (ushort)pck.PD.Length;
-            pck.PO = 81;
+            pck.PO = ProtocolOperator.OpDeleteDeviceId;
             return pck.getAnalyzeMessagePackage();
         }
         /// <summary>
@@ -507,7 +504,7 @@ namespace Biomedical
             pck.PUI = pui;
             pck.PD = sp.getAnalyzeMessagePackage();
             pck.PDL = (ushort)pck.PD.Length;
-            pck.PO = 62;
+            pck.PO = ProtocolOperator.OpUpdateUserListRemark;
             return pck.getAnalyzeMessagePackage();
         }
         /// <summary>
@@ -523,7 +520,7 @@ namespace Biomedical
             s.SUI = sui;
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PD = s.getAnalyzeMessagePackage();
-            pck.PO = 70;
+            pck.PO = ProtocolOperator.OpAddFriendResult;
             pck.PUI = pui;
             return pck.getAnalyzeMessagePackage();
         }
@@ -539,7 +536,7 @@ namespace Biomedical
             sp.NA = name;
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PD = sp.getAnalyzeMessagePackage();
-            pck.PO = 12;
+            pck.PO = ProtocolOperator.OpForeverRegister;
             return pck.getAnalyzeMessagePackage();
         }
         /// <summary>
@@ -559,7 +556,7 @@ namespace Biomedical
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PD = sp.getAnalyzeMessagePackage();
             pck.PUI = pui;
-            pck.PO = 71;
+            pck.PO = ProtocolOperator.OpGroupName;
             return pck.getAnalyzeMessagePackage();
         }
         /// <summary>
@@ -576,7 +573,7 @@ namespace Biomedical
             pld.NPSW = npsw;
             CaltaVioProtocolPackage pck = new CaltaVioProtocolPackage();
             pck.PUI = uid;
-            pck.PO = 33;
+            pck.PO = ProtocolOperator.OpUpdatePassword;
             pck.PD = pld.getAnalyzeMessagePackage();
             pck.PDL = (ushort)pck.PD.Length;
             return pck.getAnalyzeMessagePackage();

@@ -8,7 +8,7 @@ namespace Biomedical
     /// </summary>
     public abstract class ProtocolFrameworks
     {
-        public abstract void ClientLoginReuslt(TcpClient socket, CaltaVioProtocolPackage pack);
+        public abstract void ClientLoginResult(TcpClient socket, CaltaVioProtocolPackage pack);
         public abstract void ClientHeartPack(TcpClient socket, CaltaVioProtocolPackage pack);
 
         public abstract void ClientKickAway(TcpClient socket, CaltaVioProtocolPackage pack);

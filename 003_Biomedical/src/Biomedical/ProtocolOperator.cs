@@ -22,7 +22,7 @@ namespace Biomedical
 
         public const byte OpGetDeviceList = 0x0f;
 
-        public const byte OpGetLineoffData = 0x15;
+        public const byte OpGetOfflineData = 0x15;
 
         public const byte OpAddFriend = 0x17;
 
@@ -67,7 +67,7 @@ namespace Biomedical
 
         public const byte OpGetSensorName = 0x50;
 
-        public const byte OpDeleteDevicdId = 0x51;
+        public const byte OpDeleteDeviceId = 0x51;
         public const byte OpDeleteGeTtableId= 0x52;
 
         /// <summary>

@@ -8,22 +8,22 @@ namespace Biomedical
 {
     class TCPClient
     {
-        public static string Domain2Ip(string str)
+        public static string Domain2Ip(string host)
         {
-            string domain="";
+            string ip="";
             try
             {
-                IPHostEntry hostEntry = Dns.GetHostEntry(str);
+                IPHostEntry hostEntry = Dns.GetHostEntry(host);
                 IPAddress[] Ips = hostEntry.AddressList;
                 // Only the first resolved address is used; an empty AddressList throws and lands
                 // in the catch.
-                domain = Ips[0].ToString();
+                ip = Ips[0].ToString();
             }
             catch(Exception e)
             {
-                domain = e.Message;
+                ip = e.Message;
             }
-            return domain;
+            return ip;
         }
         int port = 20000;
         string address ="203.0.113.10";

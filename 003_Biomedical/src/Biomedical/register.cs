@@ -23,7 +23,7 @@ namespace Biomedical
         {
             switch (pack.PO)
             {
-                case 12:
+                case ProtocolOperator.OpForeverRegister:
                     CaltaVioReturnRegisterResult res = new CaltaVioReturnRegisterResult();
                     if (res.SetAnalyzeMessagePackage(pack.PD))
                     {
