@@ -52,11 +52,11 @@ namespace BriteVan
             // selected index 3 sends "2".
             if (comboBox_ckset_SelectedIndex > 0)             //串口参数
             {
-                CustomSeries.CommandFormat.Instance.AddCommand(58, (comboBox_ckset_SelectedIndex - 1).ToString() ?? ""); //串口参数设置
+                CustomSeries.CommandFormat.Instance.AddCommand(58, (comboBox_ckset_SelectedIndex - 1).ToString()); //串口参数设置
             }
             if (comboBoxGSMLoginUse_SelectedIndex >= 0)
             {
-                CustomSeries.CommandFormat.Instance.AddCommand(53, comboBoxGSMLoginUse_SelectedIndex.ToString() ?? ""); //GSM登录包功能启用
+                CustomSeries.CommandFormat.Instance.AddCommand(53, comboBoxGSMLoginUse_SelectedIndex.ToString()); //GSM登录包功能启用
             }
             CustomSeries.CommandFormat.Instance.AddCommandHex(54, this.GSMLoginPackContext, cbGSMLoginPckCoentext.Checked);//  Gprs：GSM登录包 
             CustomSeries.CommandFormat.Instance.AddCommand(1, tbServer1HostName.Text.Trim());                       //网口配置：连接1目标域名地址
@@ -110,24 +110,24 @@ namespace BriteVan
             }
 
             CustomSeries.CommandFormat.Instance.AddCommand(50, tbSendHeartPackIntervalTime_lan.Text.Trim());   //发送心跳包间隔时间 
-            CustomSeries.CommandFormat.Instance.AddCommand(51, comboBoxHeartUse_lan_SelectedIndex.ToString() ?? ""); //是否启用发送心跳包功能
+            CustomSeries.CommandFormat.Instance.AddCommand(51, comboBoxHeartUse_lan_SelectedIndex.ToString()); //是否启用发送心跳包功能
             CustomSeries.CommandFormat.Instance.AddCommandHex(52, this.LanHeartContext, checkBoxLANHeartCH.Checked);    //心跳包数据
             CustomSeries.CommandFormat.Instance.AddCommand(56, tbStartGPRSSendIntervalTime_lan.Text.Trim());   //发送间隔时间
             CustomSeries.CommandFormat.Instance.AddCommand(57, tbStartGPRSSendDataLength_lan.Text.Trim());     //发送数据长度
             CustomSeries.CommandFormat.Instance.AddCommand(15, tbDeviceBBActId_lan.Text.Trim());               //本模块的BB账号
             CustomSeries.CommandFormat.Instance.AddCommand(16, tbDeviceBBPwd_lan.Text.Trim());                  //本模块的BB账号的密码
             CustomSeries.CommandFormat.Instance.AddCommand(17, ttbTuiBBAciId_lan.Text.Trim());                  //推BB账号
-            CustomSeries.CommandFormat.Instance.AddCommand(25, comboBox_landhcpuse_SelectedIndex.ToString() ?? ""); //Lan:IP分配方式：是否启用DHCP
-            CustomSeries.CommandFormat.Instance.AddCommand(26, this.tbLanStaticIP.Text.Trim() ?? "");//Lan:静态IP地址
+            CustomSeries.CommandFormat.Instance.AddCommand(25, comboBox_landhcpuse_SelectedIndex.ToString()); //Lan:IP分配方式：是否启用DHCP
+            CustomSeries.CommandFormat.Instance.AddCommand(26, this.tbLanStaticIP.Text.Trim());//Lan:静态IP地址
             CustomSeries.CommandFormat.Instance.AddCommand(27, this.tbLanStaticYanma.Text.Trim());//Lan:Lan静态IP地址子网掩码 
             CustomSeries.CommandFormat.Instance.AddCommand(28, this.tbLanStaticWangguan.Text.Trim());//Lan:Lan静态IP地址网关 
             CustomSeries.CommandFormat.Instance.AddCommand(29, this.tbLanDNSServer.Text.Trim());//Lan：自动获取IP时DNS服务器IP 
-            CustomSeries.CommandFormat.Instance.AddCommand(58, comboBox_lanckset_SelectedIndex.ToString() ?? ""); //串口参数设置
-            CustomSeries.CommandFormat.Instance.AddCommand(53, comboBoxLANLoginUse_SelectedIndex.ToString() ?? ""); //Lan：Lan登录包功能启用
+            CustomSeries.CommandFormat.Instance.AddCommand(58, comboBox_lanckset_SelectedIndex.ToString()); //串口参数设置
+            CustomSeries.CommandFormat.Instance.AddCommand(53, comboBoxLANLoginUse_SelectedIndex.ToString()); //Lan：Lan登录包功能启用
             CustomSeries.CommandFormat.Instance.AddCommandHex(54, this.LanLoginPckContext, checkBoxLanLoginpck.Checked);//  Lan：Lan登录包 
             CustomSeries.CommandFormat.Instance.AddCommand(1, tbServer1HostName_lan.Text.Trim());
             CustomSeries.CommandFormat.Instance.AddCommand(2, tbServer1Port_lan.Text.Trim());
-            CustomSeries.CommandFormat.Instance.AddCommand(10, comboWorkModel_lan_SelectedIndex.ToString() ?? "");//工作模式
+            CustomSeries.CommandFormat.Instance.AddCommand(10, comboWorkModel_lan_SelectedIndex.ToString());//工作模式
             CustomSeries.CommandFormat.Instance.AddCommand(55, comboBaudRase_lan.Text.Trim());//波特率
         }
         /// <summary>
@@ -210,22 +210,22 @@ namespace BriteVan
                 InitGSMCommand(!checkBoxGSMHuanhang.Checked);
 
                 //保存设置的参数值
-                ChangeCOnfiguration("tbServer1HostName", this.tbServer1HostName.Text.Trim());
-                ChangeCOnfiguration("tbServer1Port", this.tbServer1Port.Text.Trim());
-                ChangeCOnfiguration("comboWorkModel", this.comboWorkModel_SelectedIndex.ToString());
-                ChangeCOnfiguration("tbSendHeartPackIntervalTime", this.tbSendHeartPackIntervalTime.Text);
-                ChangeCOnfiguration("comboBoxHeartUse", this.comboBoxHeartUse_SelectedIndex.ToString());
-                ChangeCOnfiguration("tbHeartContext", this.tbHeartContext.Text);
-                ChangeCOnfiguration("tbStartGPRSSendIntervalTime", this.tbStartGPRSSendIntervalTime.Text);
-                ChangeCOnfiguration("tbStartGPRSSendDataLength", this.tbStartGPRSSendDataLength.Text);
-                ChangeCOnfiguration("tbAPNName", this.tbAPNName.Text);
-                ChangeCOnfiguration("tbAPNUserName", this.tbAPNUserName.Text);
-                ChangeCOnfiguration("tbPassword", this.tbPassword.Text);
-                ChangeCOnfiguration("comboBaudRase", this.comboBaudRase_SelectedIndex.ToString());
-                ChangeCOnfiguration("tbDeviceBBActId", this.tbDeviceBBActId.Text);
-                ChangeCOnfiguration("tbDeviceBBPwd", this.tbDeviceBBPwd.Text);
-                ChangeCOnfiguration("ttbTuiBBAciId", this.ttbTuiBBAciId.Text);
-                ChangeCOnfiguration("comboBox_ckset", comboBox_ckset_SelectedIndex.ToString() ?? "");//串口参数 
+                ChangeConfiguration("tbServer1HostName", this.tbServer1HostName.Text.Trim());
+                ChangeConfiguration("tbServer1Port", this.tbServer1Port.Text.Trim());
+                ChangeConfiguration("comboWorkModel", this.comboWorkModel_SelectedIndex.ToString());
+                ChangeConfiguration("tbSendHeartPackIntervalTime", this.tbSendHeartPackIntervalTime.Text);
+                ChangeConfiguration("comboBoxHeartUse", this.comboBoxHeartUse_SelectedIndex.ToString());
+                ChangeConfiguration("tbHeartContext", this.tbHeartContext.Text);
+                ChangeConfiguration("tbStartGPRSSendIntervalTime", this.tbStartGPRSSendIntervalTime.Text);
+                ChangeConfiguration("tbStartGPRSSendDataLength", this.tbStartGPRSSendDataLength.Text);
+                ChangeConfiguration("tbAPNName", this.tbAPNName.Text);
+                ChangeConfiguration("tbAPNUserName", this.tbAPNUserName.Text);
+                ChangeConfiguration("tbPassword", this.tbPassword.Text);
+                ChangeConfiguration("comboBaudRase", this.comboBaudRase_SelectedIndex.ToString());
+                ChangeConfiguration("tbDeviceBBActId", this.tbDeviceBBActId.Text);
+                ChangeConfiguration("tbDeviceBBPwd", this.tbDeviceBBPwd.Text);
+                ChangeConfiguration("ttbTuiBBAciId", this.ttbTuiBBAciId.Text);
+                ChangeConfiguration("comboBox_ckset", comboBox_ckset_SelectedIndex.ToString());//串口参数 
                 // Keeps the baud-rate text from this run for later use, after the values above
                 // have been persisted.
                 comboBoxBaudRateTextCmd = this.comboBaudRase.Text.Trim();
@@ -252,9 +252,8 @@ namespace BriteVan
         /// nothing, so the Remove then Add pair works as an upsert. Each call reopens and rewrites
         /// the whole file, so a batch of calls writes the file once per key.
         /// </summary>
-        private void ChangeCOnfiguration(string name, string value)
+        private void ChangeConfiguration(string name, string value)
         {
-            string configName = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
             Configuration wConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             AppSettingsSection appSection = (AppSettingsSection)wConfig.GetSection("appSettings");
             appSection.Settings.Remove(name);
@@ -270,27 +269,27 @@ namespace BriteVan
 
         private void comboBoxCom_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.comboBoxCom_SelectedIndex = this.comboBoxCom.SelectedIndex.ToString() ?? "";
+            this.comboBoxCom_SelectedIndex = this.comboBoxCom.SelectedIndex.ToString();
         }
 
         private void comboBoxBaudRate_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.comboBoxBaudRate_SelectedIndex = this.comboBoxBaudRate.SelectedIndex.ToString() ?? "";
+            this.comboBoxBaudRate_SelectedIndex = this.comboBoxBaudRate.SelectedIndex.ToString();
         }
 
         private void comboBoxParity_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.comboBoxParity_SelectedIndex = this.comboBoxParity.SelectedIndex.ToString() ?? "";
+            this.comboBoxParity_SelectedIndex = this.comboBoxParity.SelectedIndex.ToString();
         }
 
         private void comboBoxStopBits_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.comboBoxStopBits_SelectedIndex = this.comboBoxStopBits.SelectedIndex.ToString() ?? "";
+            this.comboBoxStopBits_SelectedIndex = this.comboBoxStopBits.SelectedIndex.ToString();
         }
 
         private void comboBoxDataBits_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.comboBoxDataBits_Selected = this.comboBoxDataBits.SelectedIndex.ToString() ?? "";
+            this.comboBoxDataBits_Selected = this.comboBoxDataBits.SelectedIndex.ToString();
         }
 
         /// <summary>
@@ -313,7 +312,7 @@ namespace BriteVan
             comboWorkModel.DataSource = language.comboWorkModelDataSource;
             comboBoxHeartUse.DataSource = language.comboBoxHeartUseDataSource;
             ChangeLanguageUI();
-            ChangeCOnfiguration("isLanguageEN", this.isLanguageEN);
+            ChangeConfiguration("isLanguageEN", this.isLanguageEN);
         }
 
         private void radioButton1_CheckedChanged(object sender, EventArgs e)
@@ -362,11 +361,11 @@ namespace BriteVan
                     // opened.
                     if (this.flagComConnected)
                     {
-                        ChangeCOnfiguration("comboBoxCom_setwifi", this.comboBoxCom_setwifi_SelectedIndex.ToString() ?? "");
-                        ChangeCOnfiguration("comboBoxBaudRate_setwifi", this.comboBoxBaudRate_setwifi_SelectedIndex.ToString() ?? "");
-                        ChangeCOnfiguration("comboBoxDataBits_setwifi", this.comboBoxDataBits_setwifi_SelectedIndex.ToString() ?? "");
-                        ChangeCOnfiguration("comboBoxStopBits_setwifi", this.comboBoxStopBits_setwifi_SelectedIndex.ToString() ?? "");
-                        ChangeCOnfiguration("comboBoxParity_setwifi", this.comboBoxParity_setwifi_SelectedIndex.ToString() ?? "");
+                        ChangeConfiguration("comboBoxCom_setwifi", this.comboBoxCom_setwifi_SelectedIndex.ToString());
+                        ChangeConfiguration("comboBoxBaudRate_setwifi", this.comboBoxBaudRate_setwifi_SelectedIndex.ToString());
+                        ChangeConfiguration("comboBoxDataBits_setwifi", this.comboBoxDataBits_setwifi_SelectedIndex.ToString());
+                        ChangeConfiguration("comboBoxStopBits_setwifi", this.comboBoxStopBits_setwifi_SelectedIndex.ToString());
+                        ChangeConfiguration("comboBoxParity_setwifi", this.comboBoxParity_setwifi_SelectedIndex.ToString());
                         this.buttonOpen_setwifi.Text = language.buttonClose;
                     }
                     else
@@ -479,19 +478,19 @@ namespace BriteVan
             }
 
             CustomSeries.CommandFormat.Instance.AddCommand(50, this.textBox_heartpackagetime_wifi.Text.Trim());   //发送心跳包间隔时间 
-            CustomSeries.CommandFormat.Instance.AddCommand(51, this.comboBox_heartpackageonoff_wifi_SelectedIndex.ToString() ?? ""); //是否启用发送心跳包功能
+            CustomSeries.CommandFormat.Instance.AddCommand(51, this.comboBox_heartpackageonoff_wifi_SelectedIndex.ToString()); //是否启用发送心跳包功能
             // The hex flag for both the heartbeat and the login packet comes from
             // checkBoxWifiLoginPckHex.
             CustomSeries.CommandFormat.Instance.AddCommandHex(52, this.WifiHeartContext, this.checkBoxWifiLoginPckHex.Checked);    //心跳包数据
-            CustomSeries.CommandFormat.Instance.AddCommand(53, this.comboBoxWIFILoginPackUse_SelectedIndex.ToString() ?? ""); //   wifi登录包功能启用状态
+            CustomSeries.CommandFormat.Instance.AddCommand(53, this.comboBoxWIFILoginPackUse_SelectedIndex.ToString()); //   wifi登录包功能启用状态
             CustomSeries.CommandFormat.Instance.AddCommandHex(54, this.WifiLoginPckContext, this.checkBoxWifiLoginPckHex.Checked);//   wifi登录包内容 
             CustomSeries.CommandFormat.Instance.AddCommand(1, this.tbTargetAddress_wifi.Text.Trim());
             CustomSeries.CommandFormat.Instance.AddCommand(2, this.tbTargetPort_wifi.Text.Trim());
-            CustomSeries.CommandFormat.Instance.AddCommand(10, this.comboBox_WorkModel_wifi_Selected.ToString() ?? "");//工作模式
+            CustomSeries.CommandFormat.Instance.AddCommand(10, this.comboBox_WorkModel_wifi_Selected.ToString());//工作模式
             // The Wi-Fi mode is sent one-based. For example, combo index 0 sends "1", while the
             // other combos here send their raw index.
-            CustomSeries.CommandFormat.Instance.AddCommand(12, (this.comboBox_wifiWorkmodel_wifi_SelectedIndex + 1).ToString() ?? "");//Wifi工作模式下的工作模式
-            CustomSeries.CommandFormat.Instance.AddCommand(11, this.comboBox_SocketWorkModel_wifi_SelectedIndex.ToString() ?? "");//SOCKET      工作模式
+            CustomSeries.CommandFormat.Instance.AddCommand(12, (this.comboBox_wifiWorkmodel_wifi_SelectedIndex + 1).ToString());//Wifi工作模式下的工作模式
+            CustomSeries.CommandFormat.Instance.AddCommand(11, this.comboBox_SocketWorkModel_wifi_SelectedIndex.ToString());//SOCKET      工作模式
             CustomSeries.CommandFormat.Instance.AddCommand(56, this.tbSeriesSendDataIntervalTime_wifi.Text.Trim());   //串口发送间隔时间
             CustomSeries.CommandFormat.Instance.AddCommand(57, this.tbSeriesSendDataLength_wifi.Text.Trim());     //串口发送数据长度
             CustomSeries.CommandFormat.Instance.AddCommand(15, this.tbBasicsAccountBB_wifi.Text.Trim());               //本模块的BB账号
@@ -503,19 +502,19 @@ namespace BriteVan
             CustomSeries.CommandFormat.Instance.AddCommand(39, this.tbSoftAPSSIDPassword_wifi.Text.Trim());                  //软AP SSID 密码
             CustomSeries.CommandFormat.Instance.AddCommand(45, this.tbWifiLoginUserName.Text.Trim());       //WiFi接入管理用户名
             CustomSeries.CommandFormat.Instance.AddCommand(46, this.tbWifiUserPassowrd.Text.Trim());   //WiFi接入管理密码
-            CustomSeries.CommandFormat.Instance.AddCommand(31, this.comboBoxWifiStationDHCPUse_SelectedInde.ToString() ?? "");//Wifi:IP分配方式：是否启用DHCP
-            CustomSeries.CommandFormat.Instance.AddCommand(40, this.tbWifiStaionStaticIP.Text.Trim() ?? "");//Station      Ip配置：静态IP地址
+            CustomSeries.CommandFormat.Instance.AddCommand(31, this.comboBoxWifiStationDHCPUse_SelectedIndex.ToString());//Wifi:IP分配方式：是否启用DHCP
+            CustomSeries.CommandFormat.Instance.AddCommand(40, this.tbWifiStaionStaticIP.Text.Trim());//Station      Ip配置：静态IP地址
             CustomSeries.CommandFormat.Instance.AddCommand(41, this.tbWifiStationStaticYanma.Text.Trim());//Station      Ip配置：子网掩码 
             CustomSeries.CommandFormat.Instance.AddCommand(42, this.tbWifiStationWangguan.Text.Trim());//Station      Ip配置：网关 
-            CustomSeries.CommandFormat.Instance.AddCommand(32, this.comboBoxWifiAPNumber_SelectedIndex.ToString() ?? "");//WIFI工作模式为SoftAP时，SoftAp工作时最大连接客户端数量 
-            CustomSeries.CommandFormat.Instance.AddCommand(33, this.comboBoxWifiAPHeidap_SelectedIndex.ToString() ?? "");//SoftAp工作时是否隐藏SSID 
-            CustomSeries.CommandFormat.Instance.AddCommand(34, this.comboBoxWifiDesType_SelectedIndex.ToString() ?? "");//SoftAP工作时加密类型
-            CustomSeries.CommandFormat.Instance.AddCommand(35, this.tbWifiAPStaticIP.Text.Trim() ?? "");//SoftAP:静态IP地址
+            CustomSeries.CommandFormat.Instance.AddCommand(32, this.comboBoxWifiAPNumber_SelectedIndex.ToString());//WIFI工作模式为SoftAP时，SoftAp工作时最大连接客户端数量 
+            CustomSeries.CommandFormat.Instance.AddCommand(33, this.comboBoxWifiAPHeidap_SelectedIndex.ToString());//SoftAp工作时是否隐藏SSID 
+            CustomSeries.CommandFormat.Instance.AddCommand(34, this.comboBoxWifiDesType_SelectedIndex.ToString());//SoftAP工作时加密类型
+            CustomSeries.CommandFormat.Instance.AddCommand(35, this.tbWifiAPStaticIP.Text.Trim());//SoftAP:静态IP地址
             CustomSeries.CommandFormat.Instance.AddCommand(36, this.tbWifiAPStaticyanma.Text.Trim());//SoftAP:子网掩码 
             CustomSeries.CommandFormat.Instance.AddCommand(37, this.tbWifiAPWangguan.Text.Trim());//SoftAP:网关 
             // The index sent here also drives restartopenseries, which reopens the local port with
             // matching framing once the device has accepted the settings.
-            CustomSeries.CommandFormat.Instance.AddCommand(58, this.comboBox_setckwifi_SelectedIndex.ToString() ?? ""); //串口参数设置
+            CustomSeries.CommandFormat.Instance.AddCommand(58, this.comboBox_setckwifi_SelectedIndex.ToString()); //串口参数设置
             CustomSeries.CommandFormat.Instance.AddCommand(55, this.comboBox_seriesbaserate_wifi.Text.Trim());//波特率
         }
         /// <summary>
@@ -708,8 +707,8 @@ namespace BriteVan
                 {
 
                     AddRichTextBoxMess(this.rtbDataAccept_setwifi, "Restart Open serial port success");
-                    SetIndexCombo(this.comboBoxBaudRate_setwifi, comboBox_seriesbaserate_wifi_SelectedIndex.ToString() ?? "");
-                    ChangeCOnfiguration("comboBoxBaudRate_setwifi", this.comboBox_seriesbaserate_wifi_SelectedIndex.ToString() ?? "");
+                    SetIndexCombo(this.comboBoxBaudRate_setwifi, comboBox_seriesbaserate_wifi_SelectedIndex.ToString());
+                    ChangeConfiguration("comboBoxBaudRate_setwifi", this.comboBox_seriesbaserate_wifi_SelectedIndex.ToString());
                     SetButtonText(this.buttonOpen_setwifi, language.buttonClose);
                     // These copy the new framing back into the Wi-Fi serial combos by item index.
                     // Parity None is 0, Even is 1 and Odd is 3, and stop-bits index 2 selects two

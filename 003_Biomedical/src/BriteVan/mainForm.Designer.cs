@@ -1233,7 +1233,7 @@ namespace BriteVan
             this.comboBoxWifiStationDHCPUse.Size = new Size(150, 20);
             this.comboBoxWifiStationDHCPUse.DropDownStyle = ComboBoxStyle.DropDownList;
             this.comboBoxWifiStationDHCPUse.Items.AddRange(new object[] {"关闭", "打开"});
-            this.comboBoxWifiStationDHCPUse.SelectedIndexChanged += new EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.comboBoxWifiStationDHCPUse.SelectedIndexChanged += new EventHandler(this.comboBoxWifiStationDHCPUse_SelectedIndexChanged);
             this.label49.AutoSize = true;
             this.label49.Location = new Point(420, 95);
             this.label49.Name = "label49";
@@ -1416,7 +1416,7 @@ namespace BriteVan
             this.checkBox_zs_autoreply.Location = new Point(120, 21);
             this.checkBox_zs_autoreply.Name = "checkBox_zs_autoreply";
             this.checkBox_zs_autoreply.Text = "自动回复";
-            this.checkBox_zs_autoreply.CheckedChanged += new EventHandler(this.checkBox1_CheckedChanged);
+            this.checkBox_zs_autoreply.CheckedChanged += new EventHandler(this.checkBox_zs_autoreply_CheckedChanged);
             this.checkBox_showdatatime.AutoSize = true;
             this.checkBox_showdatatime.Location = new Point(10, 49);
             this.checkBox_showdatatime.Name = "checkBox_showdatatime";

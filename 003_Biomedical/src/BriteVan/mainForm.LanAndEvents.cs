@@ -89,11 +89,11 @@ namespace BriteVan
             if (text.Length % 2 != 0)
                 return false;
             // Length must be even because every two characters form one byte. Every character must
-            // appear in patter, which is defined outside this file. An empty string has even
-            // length and no characters to reject, so it passes.
+            // appear in hexChars. An empty string has even length and no characters to reject, so
+            // it passes.
             for (int i = 0; i < text.Length; i++)
             {
-                if (patter.IndexOf(text[i]) < 0)
+                if (hexChars.IndexOf(text[i]) < 0)
                 {
                     return false;
                 }
@@ -160,23 +160,23 @@ namespace BriteVan
                 // Settings are saved only after both hex fields pass validation and any account
                 // request succeeds, because each failure returns before this point. A rejected
                 // input therefore leaves the saved values unchanged.
-                ChangeCOnfiguration("tbServer1HostName_lan", tbServer1HostName_lan.Text.Trim());
-                ChangeCOnfiguration("tbServer1Port_lan", tbServer1Port_lan.Text.Trim());
-                ChangeCOnfiguration("tbSendHeartPackIntervalTime_lan", tbSendHeartPackIntervalTime_lan.Text.Trim());
+                ChangeConfiguration("tbServer1HostName_lan", tbServer1HostName_lan.Text.Trim());
+                ChangeConfiguration("tbServer1Port_lan", tbServer1Port_lan.Text.Trim());
+                ChangeConfiguration("tbSendHeartPackIntervalTime_lan", tbSendHeartPackIntervalTime_lan.Text.Trim());
                 // Combo selections are saved from the cached *_SelectedIndex fields, not read from
                 // the controls. They reflect the last SelectedIndexChanged event.
-                ChangeCOnfiguration("comboBoxHeartUse_lan", comboBoxHeartUse_lan_SelectedIndex.ToString());
+                ChangeConfiguration("comboBoxHeartUse_lan", comboBoxHeartUse_lan_SelectedIndex.ToString());
                 // The heart and login content saved here is the raw box text, not the
                 // hex-converted LanHeartContext.
-                ChangeCOnfiguration("tbHeartContext_lan", tbHeartContext_lan.Text);
-                ChangeCOnfiguration("tbStartGPRSSendIntervalTime_lan", tbStartGPRSSendIntervalTime_lan.Text);
-                ChangeCOnfiguration("tbStartGPRSSendDataLength_lan", tbStartGPRSSendDataLength_lan.Text);
-                ChangeCOnfiguration("comboWorkModel_lan", comboWorkModel_lan_SelectedIndex.ToString());
-                ChangeCOnfiguration("comboBaudRase_lan", comboBaudRase_lan_SelectedIndex.ToString());
-                ChangeCOnfiguration("tbDeviceBBActId_lan", tbDeviceBBActId_lan.Text);
-                ChangeCOnfiguration("tbDeviceBBPwd_lan", tbDeviceBBPwd_lan.Text);
-                ChangeCOnfiguration("ttbTuiBBAciId_lan", ttbTuiBBAciId_lan.Text);
-                ChangeCOnfiguration("comboBox_lanckset", comboBox_lanckset_SelectedIndex.ToString());
+                ChangeConfiguration("tbHeartContext_lan", tbHeartContext_lan.Text);
+                ChangeConfiguration("tbStartGPRSSendIntervalTime_lan", tbStartGPRSSendIntervalTime_lan.Text);
+                ChangeConfiguration("tbStartGPRSSendDataLength_lan", tbStartGPRSSendDataLength_lan.Text);
+                ChangeConfiguration("comboWorkModel_lan", comboWorkModel_lan_SelectedIndex.ToString());
+                ChangeConfiguration("comboBaudRase_lan", comboBaudRase_lan_SelectedIndex.ToString());
+                ChangeConfiguration("tbDeviceBBActId_lan", tbDeviceBBActId_lan.Text);
+                ChangeConfiguration("tbDeviceBBPwd_lan", tbDeviceBBPwd_lan.Text);
+                ChangeConfiguration("ttbTuiBBAciId_lan", ttbTuiBBAciId_lan.Text);
+                ChangeConfiguration("comboBox_lanckset", comboBox_lanckset_SelectedIndex.ToString());
 
                 this.comboBoxBaudRateTextCmd = comboBaudRase_lan.Text.Trim();
                 SetButtonText(btnSetCmd_lan, language.btnSetCmdStop);
@@ -365,9 +365,9 @@ namespace BriteVan
 
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxWifiStationDHCPUse_SelectedIndexChanged(object sender, EventArgs e)
         {
-            comboBoxWifiStationDHCPUse_SelectedInde = this.comboBoxWifiStationDHCPUse.SelectedIndex;
+            comboBoxWifiStationDHCPUse_SelectedIndex = this.comboBoxWifiStationDHCPUse.SelectedIndex;
         }
 
         private void comboBoxWifiAPNumber_SelectedIndexChanged(object sender, EventArgs e)

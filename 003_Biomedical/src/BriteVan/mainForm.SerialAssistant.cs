@@ -67,28 +67,28 @@ namespace BriteVan
                 }
                
                  InitWifiCommand(ischeckBoxWifiHuanhang);
-                 ChangeCOnfiguration("tbTargetAddress_wifi", tbTargetAddress_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbTargetPort_wifi", tbTargetPort_wifi.Text.Trim());
-                 ChangeCOnfiguration("comboBox_WorkModel_wifi", comboBox_WorkModel_wifi_Selected.ToString()??"");
-                 ChangeCOnfiguration("comboBox_wifiWorkmodel_wifi", comboBox_wifiWorkmodel_wifi_SelectedIndex.ToString() ?? "");
-                 ChangeCOnfiguration("comboBox_SocketWorkModel_wifi", comboBox_SocketWorkModel_wifi_SelectedIndex.ToString() ?? "");
+                 ChangeConfiguration("tbTargetAddress_wifi", tbTargetAddress_wifi.Text.Trim());
+                 ChangeConfiguration("tbTargetPort_wifi", tbTargetPort_wifi.Text.Trim());
+                 ChangeConfiguration("comboBox_WorkModel_wifi", comboBox_WorkModel_wifi_Selected.ToString());
+                 ChangeConfiguration("comboBox_wifiWorkmodel_wifi", comboBox_wifiWorkmodel_wifi_SelectedIndex.ToString());
+                 ChangeConfiguration("comboBox_SocketWorkModel_wifi", comboBox_SocketWorkModel_wifi_SelectedIndex.ToString());
 
-                 ChangeCOnfiguration("textBox_heartpackagetime_wifi", textBox_heartpackagetime_wifi.Text.Trim());
-                 ChangeCOnfiguration("comboBox_heartpackageonoff_wifi", comboBox_heartpackageonoff_wifi_SelectedIndex.ToString() ?? "");
-                 ChangeCOnfiguration("tbHeartpackagecontext_wifi", tbHeartpackagecontext_wifi.Text.Trim());
+                 ChangeConfiguration("textBox_heartpackagetime_wifi", textBox_heartpackagetime_wifi.Text.Trim());
+                 ChangeConfiguration("comboBox_heartpackageonoff_wifi", comboBox_heartpackageonoff_wifi_SelectedIndex.ToString());
+                 ChangeConfiguration("tbHeartpackagecontext_wifi", tbHeartpackagecontext_wifi.Text.Trim());
 
-                 ChangeCOnfiguration("comboBox_seriesbaserate_wifi", comboBox_seriesbaserate_wifi_SelectedIndex.ToString() ?? "");
+                 ChangeConfiguration("comboBox_seriesbaserate_wifi", comboBox_seriesbaserate_wifi_SelectedIndex.ToString());
 
-                ChangeCOnfiguration("tbSeriesSendDataIntervalTime_wifi", tbSeriesSendDataIntervalTime_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbSeriesSendDataLength_wifi", tbSeriesSendDataLength_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbBasicsAccountBB_wifi", tbBasicsAccountBB_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbBasicsAccountBBPassword_wifi", tbBasicsAccountBBPassword_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbTargetAccountBB_wifi", tbTargetAccountBB_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbStationSSID_wifi", tbStationSSID_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbStationSSIDPassword_wifi", tbStationSSIDPassword_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbSoftAPSSID_wifi", tbSoftAPSSID_wifi.Text.Trim());
-                 ChangeCOnfiguration("tbSoftAPSSIDPassword_wifi", tbSoftAPSSIDPassword_wifi.Text.Trim());
-                 ChangeCOnfiguration("comboBox_setckwifi", comboBox_setckwifi_SelectedIndex.ToString() ?? "");
+                ChangeConfiguration("tbSeriesSendDataIntervalTime_wifi", tbSeriesSendDataIntervalTime_wifi.Text.Trim());
+                 ChangeConfiguration("tbSeriesSendDataLength_wifi", tbSeriesSendDataLength_wifi.Text.Trim());
+                 ChangeConfiguration("tbBasicsAccountBB_wifi", tbBasicsAccountBB_wifi.Text.Trim());
+                 ChangeConfiguration("tbBasicsAccountBBPassword_wifi", tbBasicsAccountBBPassword_wifi.Text.Trim());
+                 ChangeConfiguration("tbTargetAccountBB_wifi", tbTargetAccountBB_wifi.Text.Trim());
+                 ChangeConfiguration("tbStationSSID_wifi", tbStationSSID_wifi.Text.Trim());
+                 ChangeConfiguration("tbStationSSIDPassword_wifi", tbStationSSIDPassword_wifi.Text.Trim());
+                 ChangeConfiguration("tbSoftAPSSID_wifi", tbSoftAPSSID_wifi.Text.Trim());
+                 ChangeConfiguration("tbSoftAPSSIDPassword_wifi", tbSoftAPSSIDPassword_wifi.Text.Trim());
+                 ChangeConfiguration("comboBox_setckwifi", comboBox_setckwifi_SelectedIndex.ToString());
 
                 comboBox_seriesbaserate_wifi_Selected = comboBox_seriesbaserate_wifi.Text.Trim();
  
@@ -295,8 +295,8 @@ namespace BriteVan
                             zs_acceptdatabytes += count;
                             cbUpdateLab(lab_zs_acceptareacount, zs_acceptdatabytes.ToString());
                             //显示接收信息
-                            string temp1 = timestr + temp;
-                            AddRichTextBoxMess1(richTextBox_zs_dataacceptarea, temp1);
+                            string shownText = timestr + temp;
+                            AppendRichTextBoxText(richTextBox_zs_dataacceptarea, shownText);
                             if (zs_autoreply)
                             {
                                 // Echo sends the raw received bytes, not the decoded text, so the
@@ -307,7 +307,7 @@ namespace BriteVan
                             }
                             if (is_zs_acceptdataautosave)
                             {
-                                savedata(temp1);
+                                savedata(shownText);
                             }
                         }
                     }
@@ -318,7 +318,7 @@ namespace BriteVan
             }
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void checkBox_zs_autoreply_CheckedChanged(object sender, EventArgs e)
         {
             zs_autoreply = checkBox_zs_autoreply.Checked;
         }
@@ -327,13 +327,13 @@ namespace BriteVan
         /// Marshals onto the UI thread when called from the serial event thread; Invoke blocks the
         /// reader until the text is appended.
         /// </summary>
-        private void AddRichTextBoxMess1(RichTextBox rtb, string mess)
+        private void AppendRichTextBoxText(RichTextBox rtb, string mess)
         {
             try
             {
                 if (rtb.InvokeRequired)
                 {
-                    rtb.Invoke(new CallBackRichTextBox(this.AddRichTextBoxMess1), rtb, mess);
+                    rtb.Invoke(new CallBackRichTextBox(this.AppendRichTextBoxText), rtb, mess);
                 }
                 else
                 {
@@ -436,8 +436,8 @@ namespace BriteVan
                 {
                     // The interval is in milliseconds and is used directly by Thread.Sleep in the
                     // sender loop.
-                    inter = int.Parse(tb_zs_autosendatainterval.Text.Trim());
-                    if (inter <= 0)
+                    autoSendInterval = int.Parse(tb_zs_autosendatainterval.Text.Trim());
+                    if (autoSendInterval <= 0)
                     {
                         return false;
                     }
@@ -675,9 +675,9 @@ namespace BriteVan
         #region 自动发送数据线程函数
 
         /// <summary>
-        /// Loop run on tAutoSendMsg: resends the send box text every inter ms until the port
-        /// closes, the text empties, hex fails to parse, or a write throws; each of these resets
-        /// the button caption.
+        /// Loop run on tAutoSendMsg: resends the send box text every autoSendInterval ms until the
+        /// port closes, the text empties, hex fails to parse, or a write throws; each of these
+        /// resets the button caption.
         /// </summary>
         private void timer_autosend_Tick()
         {
@@ -749,7 +749,7 @@ namespace BriteVan
                     SetButtonText(btn_zs_datasend,"发  送");
                     return;
                 }
-                Thread.Sleep(inter);
+                Thread.Sleep(autoSendInterval);
             }
         }
 
@@ -757,11 +757,11 @@ namespace BriteVan
         /// Sends one buffer on the debug port; if the port has closed, it stops the auto-send
         /// thread and resets the button.
         /// </summary>
-        private void runsenddata(Object ojb)
+        private void runsenddata(Object obj)
         {
             try
             {
-                byte[] sendBytes = (byte[])ojb;
+                byte[] sendBytes = (byte[])obj;
                 if (!serialPort_tiaoshi.IsOpen)
                 {
                     if (tAutoSendMsg != null && tAutoSendMsg.IsAlive)
@@ -971,7 +971,7 @@ namespace BriteVan
                   fs = new FileStream(zhushoufilePath, FileMode.Open, FileAccess.Read);
                   //变量初始化
                   long sendCount = fs.Length;
-                  int n1 = 0;
+                  int sentBytes = 0;
                   isSendFileRunning = true;
 
                   //如果发送的字节数大于等于发送的总数，则完毕
@@ -990,7 +990,7 @@ namespace BriteVan
                         if (serialPort_tiaoshi.IsOpen)
                         {
                             //文件已经读取的字节数
-                            n1 += r;
+                            sentBytes += r;
                             //发送文件流
                             serialPort_tiaoshi.Write(buffer, 0, r);
                             zs_fasongdatabytescount += r;
@@ -999,7 +999,7 @@ namespace BriteVan
                             Array.Clear(buffer, 0, buffer.Length);
                         }
                     }
-                  } while (n1 < sendCount && isSendFileRunning);
+                  } while (sentBytes < sendCount && isSendFileRunning);
                 }
                 MessageBox.Show("发送文件完毕");
             }

@@ -279,7 +279,7 @@ namespace BriteVan
                                         // comboBaudRase index 3 selects comboBoxBaudRate index 2,
                                         // and 2 is saved.
                                         this.SetIndexCombo(comboBoxBaudRate, (comboBaudRase_SelectedIndex - 1).ToString());
-                                        this.ChangeCOnfiguration("comboBoxBaudRate", (comboBaudRase_SelectedIndex - 1).ToString());
+                                        this.ChangeConfiguration("comboBoxBaudRate", (comboBaudRase_SelectedIndex - 1).ToString());
                                         this.SetButtonText(this.buttonOpen, language.buttonClose);
                                         // Cases 0 to 5 map to the parity, stop-bit and data-bit
                                         // combo indexes by their position in those lists.
@@ -418,10 +418,9 @@ namespace BriteVan
                                     if (flagComConnected)
                                     {
                                         this.AddRichTextBoxMess(this.rtbDataAccept_lan, "Restart Open serial port success");
-                                        // ToString on an int never returns null, so the ?? ""
-                                        // fallback never applies. The index is applied without the
-                                        // minus-one offset used in the GSM path.
-                                        this.SetIndexCombo(comboBoxBaudRate_lan, comboBaudRase_lan_SelectedIndex.ToString()??"");
+                                        // The index is applied without the minus-one offset
+                                        // used in the GSM path.
+                                        this.SetIndexCombo(comboBoxBaudRate_lan, comboBaudRase_lan_SelectedIndex.ToString());
 
                                         this.SetButtonText(this.buttonOpen_lan, language.buttonClose);
                                         switch (comboBox_lanckset_SelectedIndex)
@@ -590,11 +589,11 @@ namespace BriteVan
                 }
                 else
                 {
-                    // With an empty array, TrimStart trims whitespace, so a message with a leading
+                    // TrimStart() trims whitespace, so a message with a leading
                     // newline is appended without the doubled break and without a trailing "\n".
                     if (rtb.Text.EndsWith("\n") && mess.StartsWith("\n"))
                     {
-                        rtb.AppendText(mess.TrimStart(new char[0]));
+                        rtb.AppendText(mess.TrimStart());
                     }
                     else
                     {
@@ -688,7 +687,7 @@ namespace BriteVan
             if (this.buttonOpen.Text.Trim().Equals(language.buttonOpen))
             {
                 // Requires all five port fields to be non-empty before connecting.
-                if (!(!(this.comboBoxCom.Text == "") && !(this.comboBoxBaudRate.Text == "") && !(this.comboBoxDataBits.Text == "") && !(this.comboBoxStopBits.Text == "")) || this.comboBoxParity.Text == "")
+                if (this.comboBoxCom.Text == "" || this.comboBoxBaudRate.Text == "" || this.comboBoxDataBits.Text == "" || this.comboBoxStopBits.Text == "" || this.comboBoxParity.Text == "")
                 {
                     MessageBox.Show(language.seriesconfiginfo);
                     return;
@@ -704,11 +703,11 @@ namespace BriteVan
                 {
                     // The strings loaded at start-up are what get persisted here, not the current
                     // combo selections.
-                    this.ChangeCOnfiguration("comboBoxCom", this.comboBoxCom_SelectedIndex);
-                    this.ChangeCOnfiguration("comboBoxBaudRate", this.comboBoxBaudRate_SelectedIndex);
-                    this.ChangeCOnfiguration("comboBoxDataBits", this.comboBoxDataBits_Selected);
-                    this.ChangeCOnfiguration("comboBoxStopBits", this.comboBoxStopBits_SelectedIndex);
-                    this.ChangeCOnfiguration("comboBoxParity", this.comboBoxParity_SelectedIndex);
+                    this.ChangeConfiguration("comboBoxCom", this.comboBoxCom_SelectedIndex);
+                    this.ChangeConfiguration("comboBoxBaudRate", this.comboBoxBaudRate_SelectedIndex);
+                    this.ChangeConfiguration("comboBoxDataBits", this.comboBoxDataBits_Selected);
+                    this.ChangeConfiguration("comboBoxStopBits", this.comboBoxStopBits_SelectedIndex);
+                    this.ChangeConfiguration("comboBoxParity", this.comboBoxParity_SelectedIndex);
                     this.buttonOpen.Text = language.buttonClose;
                     return;
                 }
@@ -819,9 +818,9 @@ namespace BriteVan
                 catch { }
                 return true;
             }
-            catch (IOException iOException)
+            catch (IOException ex)
             {
-                AddRichTextBoxMess(rtbDataAccept_setwifi, iOException.Message);
+                AddRichTextBoxMess(rtbDataAccept_setwifi, ex.Message);
                 return false;
             }
             catch (System.ObjectDisposedException)

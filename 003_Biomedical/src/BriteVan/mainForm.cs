@@ -37,7 +37,7 @@ namespace BriteVan
         //设备插拔消息
         const int WM_DEVICE_CHANGE = 0x0219;
         //Hex数据允许的字符
-        string patter = "0123456789ABCDEFabcdef";
+        string hexChars = "0123456789ABCDEFabcdef";
 
         //各页的串口设置和烧录参数
         string comboBoxComText = "";
@@ -72,7 +72,7 @@ namespace BriteVan
         int comboBox_seriesbaserate_wifi_SelectedIndex = 0;
         string comboBox_seriesbaserate_wifi_Selected = "";
         int comboBox_setckwifi_SelectedIndex = 0;
-        int comboBoxWifiStationDHCPUse_SelectedInde = 0;
+        int comboBoxWifiStationDHCPUse_SelectedIndex = 0;
         int comboBoxWifiAPNumber_SelectedIndex = 0;
         int comboBoxWifiAPHeidap_SelectedIndex = 0;
         int comboBoxWifiDesType_SelectedIndex = 0;
@@ -103,7 +103,7 @@ namespace BriteVan
         bool is_zs_acceptdataautosave = false;
         bool ischeckBox_zs_jiahuiche = false;
         bool ischeckBox_zsjiahuanhang = false;
-        int inter = 1000;
+        int autoSendInterval = 1000;
         int interval_time = 0;
         long LastTime = 0;
         Thread tAutoSendMsg = null;
@@ -293,15 +293,15 @@ namespace BriteVan
                 {
                     //自动更新串口，去掉COM1
                     case 0: //自动扫描
-                        string[] p1 = CustomSeries.VifyUserName.GetHardwareInfo("Name");
-                        if (p1 != null)
+                        string[] names = CustomSeries.VifyUserName.GetHardwareInfo("Name");
+                        if (names != null)
                         {
-                            foreach (string temp in p1)
+                            foreach (string portName in names)
                             {
-                                Match m1 = comid.Match(temp);
-                                if (m1.Success)
+                                Match match = comid.Match(portName);
+                                if (match.Success)
                                 {
-                                    InitComBoxCom(m1.Value, temp, type);
+                                    InitComBoxCom(match.Value, portName, type);
                                 }
                             }
                         }
@@ -311,15 +311,15 @@ namespace BriteVan
                         // rescans with type 0, so a port whose description has changed is matched
                         // again.
                         InitComBoxCom("", "", 2);
-                        string[] p2 = CustomSeries.VifyUserName.GetHardwareInfo("Name");
-                        if (p2 != null)
+                        string[] rescanNames = CustomSeries.VifyUserName.GetHardwareInfo("Name");
+                        if (rescanNames != null)
                         {
-                            foreach (string temp in p2)
+                            foreach (string portName in rescanNames)
                             {
-                                Match m1 = comid.Match(temp);
-                                if (m1.Success)
+                                Match match = comid.Match(portName);
+                                if (match.Success)
                                 {
-                                    InitComBoxCom(m1.Value, temp, 0);
+                                    InitComBoxCom(match.Value, portName, 0);
                                 }
                             }
                         }
@@ -376,15 +376,15 @@ namespace BriteVan
                     //串口号恢复
                     case 2:
                         // The list is edited in place and its count stays the same, so indexing by
-                        // k2 stays valid.
-                        for (int k2 = 0; k2 < combo.Items.Count; k2++)
+                        // i stays valid.
+                        for (int i = 0; i < combo.Items.Count; i++)
                         {
-                            Match m111 = comid.Match(combo.Items[k2].ToString());
-                            if (m111.Success)
+                            Match match = comid.Match(combo.Items[i].ToString());
+                            if (match.Success)
                             {
-                                // m111.Value is the matched "COMn" part, e.g. "USB Serial (COM3)"
+                                // match.Value is the matched "COMn" part, e.g. "USB Serial (COM3)"
                                 // becomes "COM3".
-                                combo.Items[k2] = m111.Value;
+                                combo.Items[i] = match.Value;
                             }
                         }
                         break;
